@@ -27,6 +27,8 @@ namespace ExecuteManager
 
     public sealed partial class exButton: Button
     {
+        bool underMouse;
+
         public exButton()
         {
             this.SetStyle(ControlStyles.DoubleBuffer, true);
@@ -38,17 +40,15 @@ namespace ExecuteManager
             // visible through the tint.
             base.OnPaint(pevent);
 
-            // The path steps one pixel in at each corner, so for w = 100 the top edge runs from x
+            // The region steps one pixel in at each corner, so for w = 100 the top row runs from x
             // = 1 to x = 99 and the corner pixels fall outside the region.
             int w = this.Width, h = this.Height;
 
-            // Create a rectangular path with clipped corners.
-            Point[] pts = new Point[] { new Point(1, 0), new Point(w - 1, 0), new Point(w - 1, 1), new Point(w, 1), new Point(w, h - 1), new Point(w - 1, h - 1), new Point(w - 1, h), new Point(1, h), new Point(1, h - 1), new Point(0, h - 1), new Point(0, 1), new Point(1, 1) };
-            GraphicsPath path = new GraphicsPath();
-            path.AddLines(pts);
-
-            // Set the button's Region property to the path.
-            this.Region = new Region(path);
+            // A rectangle with clipped corners, as the union of two rectangles: a path region has
+            // no scans in Mono's libgdiplus and would clip the whole button away.
+            Region region = new Region(new Rectangle(1, 0, w - 2, h));
+            region.Union(new Rectangle(0, 1, w, h - 2));
+            this.Region = region;
 
             // Alpha 70 under the mouse against 110 otherwise is about 27% versus 43% opacity, so
             // the gradient is fainter while hovered.
@@ -102,13 +102,10 @@ namespace ExecuteManager
 
             int w = this.Width, h = this.Height;
 
-            // Create a rectangular path with clipped corners.
-            Point[] pts = new Point[] { new Point(1, 0), new Point(w - 1, 0), new Point(w - 1, 1), new Point(w, 1), new Point(w, h - 1), new Point(w - 1, h - 1), new Point(w - 1, h), new Point(1, h), new Point(1, h - 1), new Point(0, h - 1), new Point(0, 1), new Point(1, 1) };
-            GraphicsPath path = new GraphicsPath();
-            path.AddLines(pts);
-
-            // Set the button's Region property to the path.
-            this.Region = new Region(path);
+            // A rectangle with clipped corners, built as in exButton.
+            Region region = new Region(new Rectangle(1, 0, w - 2, h));
+            region.Union(new Rectangle(0, 1, w, h - 2));
+            this.Region = region;
 
             LinearGradientBrush gr = new LinearGradientBrush(ClientRectangle, Color.FromArgb(130, this.m_isChecked? Color.LightGreen: Color.LightCoral), Color.FromArgb(130, this.m_isChecked? Color.Green: Color.Red), LinearGradientMode.Vertical);
 

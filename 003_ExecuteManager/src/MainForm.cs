@@ -1350,9 +1350,14 @@ namespace ExecuteManager
 							{
 								// Reading MainModule or PriorityClass throws for processes this
 								// account cannot open. Those rows fall back to "undefined" for
-								// file name and priority.
-								this.mainListView.Items.Add(new ListViewItem(new string[]{process.ProcessName, Common.GetLang("undefined"), process.StartTime.ToString("H:mm:ss"), 
-															Common.GetLang("undefined"), process.Threads.Count.ToString()}, -1));
+								// file name and priority; a process that has ended meanwhile gets
+								// no row.
+								try
+								{
+									this.mainListView.Items.Add(new ListViewItem(new string[]{process.ProcessName, Common.GetLang("undefined"), process.StartTime.ToString("H:mm:ss"), 
+																Common.GetLang("undefined"), process.Threads.Count.ToString()}, -1));
+								}
+								catch{}
 							}
 
 							++this.mainStatusBar.Value;
@@ -1724,7 +1729,7 @@ namespace ExecuteManager
 			// lies inside its start/end window, or else marked not running.
 			foreach(Action action in Common.ActionsList)
 			{
-				if(action.repeat && action.status != ActionStatus.ACTION_STOPPED)
+				if(action.repeat && action.status != ActionStatus.Finished)
 				{
 					if(action.startTime < DateTime.Now)
 					{
@@ -1741,7 +1746,7 @@ namespace ExecuteManager
 							// over.
 							action.endTime = action.startTime.AddSeconds(ts.Seconds).AddMinutes(ts.Minutes).AddHours(ts.Hours).AddDays(ts.Days);
 						}
-						action.status = ActionStatus.ACTION_NOT_RUNNING;
+						action.status = ActionStatus.Wait;
 					}
 				}
 				else
@@ -1756,7 +1761,7 @@ namespace ExecuteManager
 					}
 					else
 					{
-						action.status = ActionStatus.ACTION_NOT_RUNNING;
+						action.status = ActionStatus.Wait;
 					}
 				}
 			}
@@ -1960,7 +1965,10 @@ namespace ExecuteManager
 			{
 				foreach (Process bp in applicationsRunning)
 				{
-					if(bp.ProcessName == blocatorProcess.ProcessName && blocatorProcess.IsActive)
+					// A process that ended since GetProcesses has no name to read any more.
+					string name = null;
+					try { name = bp.ProcessName; } catch { }
+					if(name == blocatorProcess.ProcessName && blocatorProcess.IsActive)
 					{
 						if(blocatorProcess.PlaySong)
 						{
@@ -2020,14 +2028,14 @@ namespace ExecuteManager
 						{
 							if(!a.repeat)
 							{
-								a.status = ActionStatus.ACTION_STOPPED;
+								a.status = ActionStatus.Finished;
 							}
 							else
 							{
 								TimeSpan ts = a.endTime - a.startTime;			
 								a.startTime = DateTime.Now.AddSeconds(a.repeatTime.Second).AddMinutes(a.repeatTime.Minute).AddHours(a.repeatTime.Hour).AddDays(a.repeatDays);
 								a.endTime = a.startTime.AddSeconds(ts.Seconds).AddMinutes(ts.Minutes).AddHours(ts.Hours).AddDays(ts.Days);
-								a.status = ActionStatus.ACTION_NOT_RUNNING;
+								a.status = ActionStatus.Wait;
 							}
 						}
 						UpdateListView();
@@ -2053,11 +2061,11 @@ namespace ExecuteManager
 								TimeSpan ts = a.endTime - a.startTime;
 								a.startTime = DateTime.Now.AddSeconds(a.repeatTime.Second).AddMinutes(a.repeatTime.Minute).AddHours(a.repeatTime.Hour).AddDays(a.repeatDays);
 								a.endTime = a.startTime.AddSeconds(ts.Seconds).AddMinutes(ts.Minutes).AddHours(ts.Hours).AddDays(ts.Days);
-								a.status = ActionStatus.ACTION_NOT_RUNNING;
+								a.status = ActionStatus.Wait;
 							}
 							else
 							{
-								a.status = ActionStatus.ACTION_STOPPED;
+								a.status = ActionStatus.Finished;
 							}
 							Common.RunList.RemoveAt(i);
 							UpdateListView();
@@ -2169,7 +2177,7 @@ namespace ExecuteManager
 				bool isRunning = false;
 				foreach (Action action in Common.ActionsList)
 				{
-					if(action.actionName == GetSelectedItem() && action.status == ActionStatus.ACTION_RUNNING)
+					if(action.actionName == GetSelectedItem() && action.status == ActionStatus.Run)
 					{
 						isRunning = true;
 					}
@@ -2415,7 +2423,7 @@ namespace ExecuteManager
 				bool isRunning = false;
 				foreach (Action action in Common.ActionsList)
 				{
-					if(action.actionName == GetSelectedItem() && action.status == ActionStatus.ACTION_RUNNING)
+					if(action.actionName == GetSelectedItem() && action.status == ActionStatus.Run)
 						isRunning = true;
 				}
 				if(isRunning)
@@ -2479,7 +2487,7 @@ namespace ExecuteManager
 					{
 						// Stop and Modify exclude each other. A running action can be stopped but
 						// not edited.
-						if(action.status == ActionStatus.ACTION_RUNNING)
+						if(action.status == ActionStatus.Run)
 						{
 							this.stopAction.Enabled = true;
 							this.modifyAction.Enabled = false;

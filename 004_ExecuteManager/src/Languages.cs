@@ -26,6 +26,33 @@ namespace ExecuteManager
 			return key;
 		}
 
+		/// <summary>
+		/// Fills the table from Lang\&lt;selLang.name&gt;.xml, one caption element a text; with no
+		/// such file the table stays empty and GetValue returns the English keys.
+		/// </summary>
+		public void Load()
+		{
+			this.Clear();
+			string path = Common.appOptions.startPath + "\\Lang\\" + Common.appOptions.selLang.name + ".xml";
+			if (!File.Exists(path))
+				return;
+
+			XmlTextReader xmlReader = new XmlTextReader(path);
+			xmlReader.XmlResolver = null;
+			try
+			{
+				while (xmlReader.Read())
+				{
+					if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.LocalName == "caption")
+						this[xmlReader.GetAttribute("key")] = xmlReader.GetAttribute("text");
+				}
+			}
+			finally
+			{
+				xmlReader.Close();
+			}
+		}
+
 		public static ArrayList GetLanguages()
 		{
 			ArrayList langs = new ArrayList();
