@@ -436,6 +436,7 @@ namespace EMupdate
 						string[] lang = line.Split(delimiters2);
 						versionText.Add(new Languages(lang[0],lang[1]));
 					}
+					sr2.Close();
 					foreach(Languages l1 in versionText)
 					{
 						bool isNewer = true;

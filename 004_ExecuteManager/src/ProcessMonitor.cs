@@ -214,6 +214,9 @@ namespace ExecuteManager
 				// previous one.
 				foreach (Process p in procs)
 				{
+					// The name is read while the process runs, so that it can still be read
+					// after the process has ended.
+					try { string name = p.ProcessName; } catch { }
 					tempList.Add(p);
 				}
 			}
