@@ -80,7 +80,9 @@ namespace ExecuteManager
 			{
 				while (xmlIn.Read())
 				{
-					while (xmlIn.NodeType == XmlNodeType.Element && xmlIn.MoveToNextAttribute())
+					if (xmlIn.NodeType != XmlNodeType.Element)
+						continue;
+					while (xmlIn.MoveToNextAttribute())
 					{
 						switch (xmlIn.Name)
 						{
