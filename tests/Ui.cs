@@ -65,40 +65,56 @@ namespace ExecuteManager.Tests
 			Do<object>(() => { a(); return null; });
 		}
 
+		/// <summary>A form that an action on the message loop shows, until that action ends.</summary>
+		public sealed class Shown
+		{
+			public Form Form;
+			internal IAsyncResult done;
+			internal Exception error;
+
+			public void End()
+			{
+				marshal.EndInvoke(done);
+				if (error != null)
+					ExceptionDispatchInfo.Capture(error).Throw();
+			}
+		}
+
 		/// <summary>
-		/// Starts open on the message loop, waits for the form of that type that it shows (a
-		/// MessageBox is a MessageBoxForm) and hands it to answer there, as a user would; then
-		/// waits for open to end.
+		/// Starts open on the message loop and waits for the form of that type that it shows (a
+		/// MessageBox is a MessageBoxForm).
+		/// </summary>
+		public static Shown Show(string formType, System.Action open)
+		{
+			Shown shown = new Shown();
+			shown.done = marshal.BeginInvoke((MethodInvoker)delegate { try { open(); } catch (Exception e) { shown.error = e; } });
+			for (int i = 0; i < 200 && shown.Form == null && !shown.done.IsCompleted; i++)
+			{
+				Thread.Sleep(50);
+				shown.Form = Do(() => { foreach (Form f in Application.OpenForms) if (f.GetType().Name == formType && f.Visible) return f; return null; });
+			}
+			if (shown.Form == null)
+				shown.End();
+			Assert.True(shown.Form != null, "no " + formType + " was shown");
+			return shown;
+		}
+
+		/// <summary>
+		/// Shows the form as Show does, hands it to answer on the loop, as a user would, and waits
+		/// for open to end.
 		/// </summary>
 		public static T Dialog<T>(string formType, System.Action open, Func<Form, T> answer)
 		{
-			Exception error = null;
-			IAsyncResult done = marshal.BeginInvoke((MethodInvoker)delegate { try { open(); } catch (Exception e) { error = e; } });
-			Form form = null;
-			for (int i = 0; i < 200 && form == null && !done.IsCompleted; i++)
-			{
-				Thread.Sleep(50);
-				form = Do(() => { foreach (Form f in Application.OpenForms) if (f.GetType().Name == formType && f.Visible) return f; return null; });
-			}
-			Assert.True(form != null, "no " + formType + " was shown");
-			T result = Do(() => answer(form));
-			marshal.EndInvoke(done);
-			if (error != null)
-				ExceptionDispatchInfo.Capture(error).Throw();
+			Shown shown = Show(formType, open);
+			T result = Do(() => answer(shown.Form));
+			shown.End();
 			return result;
 		}
 
 		/// <summary>Answers a MessageBox with the button of that text and returns its message.</summary>
 		public static string Message(string button, System.Action open)
 		{
-			return Dialog("MessageBoxForm", open, f => { string text = Text(f); Press(f, button); return text; });
-		}
-
-		static string Text(Control c)
-		{
-			string s = c is Form ? "" : c.Text + "\n";
-			foreach (Control child in c.Controls) s += Text(child);
-			return s;
+			return Dialog("MessageBoxForm", open, f => { string text = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); Press(f, button); return text; });
 		}
 
 		public static Control Find(Control parent, string name)

@@ -1,0 +1,195 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using ExecuteManager;
+using Xunit;
+
+namespace ExecuteManager.Tests
+{
+	public class ProcessTests
+	{
+		static void Explorer()
+		{
+			Ui.Do(() => { Ui.Call(Ui.Main, "buttonProcessManager_Click", null, EventArgs.Empty); Ui.Call(Ui.Main, "buttonProcessExplorer_Click", null, EventArgs.Empty); });
+		}
+
+		static void Menu(string handler)
+		{
+			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
+		}
+
+		[Fact]
+		public void ExplorerListsARunningProcessWithItsFile()
+		{
+			using (Target t = new Target("emlist"))
+			{
+				Explorer();
+				string row = Ui.Do(() => { foreach (ListViewItem i in Ui.List.Items) if (i.Text == t.Name) return i.SubItems[1].Text + "|" + i.SubItems[4].Text; return null; });
+				Assert.Equal(t.Path + "|1", row);
+			}
+		}
+
+		[Fact]
+		public void TerminateKillsTheSelectedProcessAfterTheQuestion()
+		{
+			using (Target t = new Target("emterm"))
+			{
+				Explorer();
+				Ui.Select(t.Name);
+				Assert.Equal("Do you want terminate emterm process?", Ui.Message("No", () => Menu("buttonTerminateProcess_Click")));
+				Assert.False(t.Ended(500));
+				Ui.Message("Yes", () => Menu("buttonTerminateProcess_Click"));
+				Assert.True(t.Ended());
+				Assert.DoesNotContain(t.Name, Ui.Rows());
+			}
+		}
+
+		[Fact]
+		public void PrioritySetIsMarkedInTheSubmenu()
+		{
+			using (Target t = new Target("emprio"))
+			{
+				Explorer();
+				Ui.Select(t.Name);
+				Menu("belowNormal_Click");
+				t.Process.Refresh();
+				Assert.Equal(ProcessPriorityClass.BelowNormal, t.Process.PriorityClass);
+				Ui.Select(t.Name);
+				Menu("changePriority_Popup");
+				Assert.True(Ui.Do(() => Ui.Get<MenuItem>(Ui.Main, "belowNormal").Checked && !Ui.Get<MenuItem>(Ui.Main, "normal").Checked));
+			}
+		}
+
+		[Fact]
+		public void ModulesAreShownAndSavedAsHtml()
+		{
+			using (Target t = new Target("emmods"))
+			{
+				Explorer();
+				Ui.Select(t.Name);
+				string html = Path.Combine(Ui.Dir, "modules.htm");
+				int count = Ui.Dialog("ShowModules", () => Menu("buttonShowProcessModules_Click"), f =>
+				{
+					ListView modules = (ListView)Ui.Find(f, "Modules");
+					for (int i = 0; i < 50 && !Ui.Find(f, "Status").Text.EndsWith("modules found"); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+					Ui.Get<SaveFileDialog>(f, "SaveFileDialog").FileName = html;
+					Ui.Call(f, "SaveFileDialog_FileOk", null, new System.ComponentModel.CancelEventArgs());
+					f.Close();
+					return modules.Items.Count;
+				});
+				Assert.True(count > 0);
+				string saved = File.ReadAllText(html);
+				Assert.Contains("<td>emmods</td>", saved);
+				Assert.Contains("<td>" + count + "</td>", saved);
+			}
+		}
+
+		[Fact]
+		public void SearchByGoogleSaysWhenNoBrowserOpens()
+		{
+			using (Target t = new Target("emsearch"))
+			{
+				Explorer();
+				Ui.Select(t.Name);
+				Assert.StartsWith("Can not open Internet Explorer", Ui.Message("OK", () => Menu("google_Click")));
+			}
+		}
+
+		[Fact]
+		public void BlocateThisProcessAddsAnEntryOnceOnly()
+		{
+			using (Target t = new Target("emconv"))
+			{
+				Explorer();
+				Ui.Select(t.Name);
+				string name = Ui.Dialog("NewBlocateProcess", () => Menu("convertToBlocateProcess_Click"), f =>
+				{
+					string n = Ui.Find(f, "ProcessNameE").Text;
+					Ui.Press(f, "OK");
+					return n;
+				});
+				Assert.Equal(t.Name, name);
+				Assert.Equal(1, Blocated(t.Name));
+				Explorer();
+				Ui.Select(t.Name);
+				Assert.StartsWith("This process is already blocate", Ui.Message("OK", () => Menu("convertToBlocateProcess_Click")));
+				Assert.Equal(1, Blocated(t.Name));
+			}
+		}
+
+		static int Blocated(string name)
+		{
+			int n = 0;
+			foreach (BlocateProcess bp in Common.BlocateProcessList)
+				if (bp.ProcessName == name) n++;
+			return n;
+		}
+
+		[Fact]
+		public void AvgChecksTheModulesOfTheSelectedProcess()
+		{
+			string record = Path.Combine(Ui.Dir, "avg.txt");
+			string avg = Path.Combine(Ui.Dir, "avgrecord.sh");
+			File.WriteAllText(avg, "#!/bin/sh\nprintf '%s' \"$*\" > " + record + "\n");
+			Process.Start("chmod", "+x " + avg).WaitForExit();
+			File.Delete(record);
+			string old = Common.appOptions.avg;
+			Common.appOptions.avg = avg;
+			try
+			{
+				using (Target t = new Target("emavg"))
+				{
+					Explorer();
+					Ui.Select(t.Name);
+					Menu("avg_Click");
+					for (int i = 0; i < 50 && !File.Exists(record); i++) System.Threading.Thread.Sleep(100);
+					System.Threading.Thread.Sleep(200);
+					string args = File.ReadAllText(record);
+					Assert.StartsWith("/SE " + t.Path + ";", args);
+				}
+			}
+			finally
+			{
+				Common.appOptions.avg = old;
+			}
+		}
+
+		[Fact]
+		public void FirstStartAsksWhetherToLookForAvgAgain()
+		{
+			Options o = Common.appOptions;
+			bool first = o.isFirstTime;
+			o.isFirstTime = o.checkAVG = true;
+			try
+			{
+				Assert.StartsWith("AVG system not found", Ui.Message("No", () => Ui.Call(Ui.Main, "CheckAVG")));
+				Assert.False(o.checkAVG);
+				Assert.Equal("none", o.avg);
+			}
+			finally
+			{
+				o.isFirstTime = first;
+			}
+		}
+
+		[Fact]
+		public void FileSearcherFindsAFileBelowAFolderOnly()
+		{
+			string root = Path.Combine(Path.GetTempPath(), "emsearchroot");
+			Directory.CreateDirectory(Path.Combine(root, "a", "b"));
+			File.WriteAllText(Path.Combine(root, "avgw.exe"), "");
+			File.WriteAllText(Path.Combine(root, "a", "b", "avgw.exe"), "");
+			FileSearcher fs = new FileSearcher("avgw.exe");
+			System.Collections.ArrayList found = new System.Collections.ArrayList();
+			bool finished = false;
+			fs.FileFound += (s, e) => found.Add(e.fileName);
+			fs.Finished += (s, e) => finished = true;
+			fs.directories.Add(root);
+			fs.directories.Add(Path.Combine(root, "missing"));
+			fs.Search();
+			Assert.True(finished);
+			Assert.Equal(new object[] { Path.Combine(root, "a", "b", "avgw.exe") }, found.ToArray());
+		}
+	}
+}

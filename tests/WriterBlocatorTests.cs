@@ -1,0 +1,164 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using ExecuteManager;
+using Xunit;
+
+namespace ExecuteManager.Tests
+{
+	public class WriterBlocatorTests
+	{
+		static void Click(string handler)
+		{
+			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
+		}
+
+		static bool Logged(string text)
+		{
+			foreach (string s in Common.ItemList)
+				if (s.EndsWith(text)) return true;
+			return false;
+		}
+
+		[Fact]
+		public void WriterLogsProcessStartsAndEnds()
+		{
+			Assert.NotNull(Ui.Main);
+			using (Target t = new Target("emwrite"))
+			{
+				Assert.True(Ui.Wait(() => Logged("process emwrite.exe started")));
+				t.Process.Kill();
+				Assert.True(Ui.Wait(() => Logged("process emwrite.exe terminated")));
+			}
+		}
+
+		[Fact]
+		public void WriterIsSwitchedClearedSavedAndKeptInItsLog()
+		{
+			Click("buttonProcessManager_Click");
+			Click("buttonWriter_Click");
+			Assert.Equal("Do you want clear all log entries ?", Ui.Message("No", () => Click("buttonClearWriterLog_Click")));
+			Ui.Message("Yes", () => Click("buttonClearWriterLog_Click"));
+			Assert.Equal(1, Ui.Do(() => Common.ItemList.Count));
+			Assert.Contains("Entries cleaned", Ui.Rows()[0]);
+
+			Click("buttonWriterActivator_Click");
+			Assert.False(Common.appOptions.allowWriter);
+			Assert.Contains("Writer deactivated", File.ReadAllText(Path.Combine(Ui.Dir, "processes.log")));
+			Ui.Do(() => Common.ItemList.Clear());
+			Click("buttonWriterActivator_Click");
+			Assert.True(Common.appOptions.allowWriter);
+			string[] rows = Ui.Rows();
+			Assert.Equal(3, rows.Length);
+			Assert.Contains("Entries cleaned", rows[0]);
+			Assert.Contains("Writer activated", rows[2]);
+
+			string html = Path.Combine(Ui.Dir, "entries.htm");
+			Ui.Do(() => Common.WriterSave(html));
+			Assert.Contains("<td align=\"left\"><font size=\"3\">" + rows[2] + "</font></td>", File.ReadAllText(html));
+		}
+
+		static BlocateProcess Entry(string name)
+		{
+			foreach (BlocateProcess bp in Common.BlocateProcessList)
+				if (bp.ProcessName == name) return bp;
+			return null;
+		}
+
+		static void NewEntry(string name, bool active)
+		{
+			Ui.Dialog("NewBlocateProcess", () => Click("buttonNewBlocateProcess_Click"), f =>
+			{
+				Ui.Find(f, "ProcessNameE").Text = name;
+				((CheckBox)Ui.Find(f, "IsActive")).Checked = active;
+				Ui.Press(f, "OK");
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void BlocatorKillsTheProcessesOfActiveEntriesOnly()
+		{
+			Click("buttonProcessManager_Click");
+			Click("buttonProcessBlocator_Click");
+			NewEntry("emblock", true);
+			NewEntry("emfree", false);
+			Assert.True(Entry("emblock").PlaySong);
+			Assert.Contains("processName=\"emblock\"", File.ReadAllText(Path.Combine(Ui.Dir, "BlocateProcesses.xml")));
+			using (Target free = new Target("emfree"))
+			using (Target blocked = new Target("emblock"))
+			{
+				Assert.True(blocked.Ended());
+				Assert.True(Ui.Wait(() => Entry("emblock").HitCount == 1));
+				Assert.False(free.Ended(1000));
+			}
+		}
+
+		[Fact]
+		public void BlocatorEntriesAreModifiedToggledAndRemoved()
+		{
+			Click("buttonProcessManager_Click");
+			Click("buttonProcessBlocator_Click");
+			NewEntry("emmodify", false);
+			Ui.Shown again = Ui.Show("NewBlocateProcess", () => Click("buttonNewBlocateProcess_Click"));
+			Ui.Do(() => Ui.Find(again.Form, "ProcessNameE").Text = "emmodify");
+			Assert.Equal("This process is already blocate", Ui.Message("OK", () => Ui.Press(again.Form, "OK")));
+			Ui.Do(() => again.Form.Close());
+			again.End();
+			Assert.Single(Array.FindAll(Ui.Rows(), r => r == "emmodify"));
+
+			Ui.Select("emmodify");
+			Ui.Dialog("NewBlocateProcess", () => Click("buttonModifyBlocateProcess_Click"), f =>
+			{
+				Assert.False(((CheckBox)Ui.Find(f, "IsActive")).Checked);
+				Ui.Find(f, "ProcessNameE").Text = "emmodified";
+				((CheckBox)Ui.Find(f, "PlaySound")).Checked = false;
+				Ui.Press(f, "OK");
+				return 0;
+			});
+			Assert.Null(Entry("emmodify"));
+			Assert.False(Entry("emmodified").PlaySong);
+			Assert.Contains("emmodified", Ui.Rows());
+
+			Ui.Select("emmodified");
+			Click("activateBlocateProcess_Click");
+			Assert.True(Entry("emmodified").IsActive);
+			Click("deactivateAllBlocateProcesses_Click");
+			Assert.False(Entry("emmodified").IsActive);
+			Click("activateAllBlocateProcesses_Click");
+			Assert.True(Entry("emmodified").IsActive);
+
+			Ui.Select("emmodified");
+			Ui.Message("Yes", () => Click("buttonRemoveBlocateProcess_Click"));
+			Assert.Null(Entry("emmodified"));
+			Assert.DoesNotContain("emmodified", File.ReadAllText(Path.Combine(Ui.Dir, "BlocateProcesses.xml")));
+			Ui.Message("Yes", () => Click("removeAllBlocateProcesses_Click"));
+			Assert.Empty(Ui.Rows());
+		}
+
+		[Fact]
+		public void LoadingStopsAtABadHitCountAndKeepsWhatWasRead()
+		{
+			Assert.NotNull(Ui.Main);
+			Ui.Do(() =>
+			{
+				object[] kept = Common.BlocateProcessList.ToArray();
+				string file = Path.Combine(Ui.Dir, "BlocateProcesses.xml");
+				File.WriteAllText(file, "<blocateProcessesList><blocateProcess processName=\"emgood\" hitCount=\"4\" /><blocateProcess processName=\"embad\" hitCount=\"many\" /><blocateProcess processName=\"emafter\" /></blocateProcessesList>");
+				Common.BlocateProcessList.Clear();
+				try
+				{
+					Assert.False(BlocateProcess.LoadBlocateProcesses());
+					Assert.Equal(1, Common.BlocateProcessList.Count);
+					Assert.Equal(4, Entry("emgood").HitCount);
+				}
+				finally
+				{
+					Common.BlocateProcessList.Clear();
+					Common.BlocateProcessList.AddRange(kept);
+					BlocateProcess.SaveBlocateProcesses();
+				}
+			});
+		}
+	}
+}
