@@ -152,9 +152,10 @@ namespace ExecuteManager
 		public static bool LoadBlocateProcesses()
 		{
 			bool flag = true;
+			XmlTextReader xmlIn = null;
 			try
 			{
-				XmlTextReader xmlIn = new XmlTextReader (Common.appOptions.startPath + "\\BlocateProcesses.xml");
+				xmlIn = new XmlTextReader (Common.appOptions.startPath + "\\BlocateProcesses.xml");
 				while (xmlIn.Read ())
 				{
 					if (xmlIn.NodeType == XmlNodeType.Element)
@@ -190,6 +191,12 @@ namespace ExecuteManager
 			catch
 			{
 				flag = false;
+			}
+			finally
+			{
+				// An open reader would keep the file from the next save.
+				if (xmlIn != null)
+					xmlIn.Close ();
 			}
 			return flag;
 		}
