@@ -41,11 +41,17 @@ namespace ExecuteManager.Tests
 			marshal = c;
 		}
 
-		/// <summary>The command line the program sees, after its own path.</summary>
+		/// <summary>The command line ExecuteManager.exe of the test folder sees, after its path.</summary>
 		public static void Args(params string[] args)
 		{
+			Command(Path.Combine(Dir, "ExecuteManager.exe"), args);
+		}
+
+		/// <summary>The command line the program sees: its path and its arguments.</summary>
+		public static void Command(string program, params string[] args)
+		{
 			string[] argv = new string[args.Length + 1];
-			argv[0] = Path.Combine(Dir, "ExecuteManager.exe");
+			argv[0] = program;
 			args.CopyTo(argv, 1);
 			mono_runtime_set_main_args(argv.Length, argv);
 		}

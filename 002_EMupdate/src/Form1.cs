@@ -343,6 +343,7 @@ namespace EMupdate
 				{
 					versionText.Add(line);
 				}
+				sr.Close();
 				char[] delimiters = {'.',':'};
 				string[] header = ((string)versionText[0]).Split(delimiters);
 				if(Convert.ToInt32(header[0]) > executemanager.Major ||
@@ -425,6 +426,7 @@ namespace EMupdate
 								}
 							}
 						}
+						xtr.Close();
 						if(name != "" || version != "")	
 						{
 							userLanguages.Add(new Languages(name,version));	
@@ -618,8 +620,9 @@ namespace EMupdate
 		{
 			if(restart && install && !newVersion)
 			{
-				ProcessStartInfo psi = new ProcessStartInfo(Application.StartupPath +
-					"\\ExecuteManager.exe");
+				// Path.Combine: Mono starts a program named with a backslash in the wrong folder.
+				ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(Application.StartupPath,
+					"ExecuteManager.exe"));
 				Process p = new Process();
 				p.StartInfo = psi;
 				p.Start();

@@ -3096,7 +3096,8 @@ namespace ExecuteManager
 		{
 			// The updater is started with "restart" before Close. Close leads to MainForm_Closed,
 			// which ends this process.
-			ProcessStartInfo p = new ProcessStartInfo(Common.appOptions.startPath + "\\EMupdate.exe");
+			// Path.Combine: Mono starts a program named with a backslash in the wrong folder.
+			ProcessStartInfo p = new ProcessStartInfo(System.IO.Path.Combine(Common.appOptions.startPath, "EMupdate.exe"));
 			p.Arguments = "restart";
 			Process emUpdater = new Process();
 			emUpdater.StartInfo = p;
