@@ -1,0 +1,108 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace ExecuteManager.Tests
+{
+	/// <summary>
+	/// The program started as the README starts it, from a copy of bin/, and driven through its
+	/// windows with xdotool.
+	/// </summary>
+	public class InstanceTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "eminstance");
+		readonly Process first;
+		readonly string others;
+
+		public InstanceTests()
+		{
+			if (Directory.Exists(dir)) Directory.Delete(dir, true);
+			string bin = Path.GetFullPath(Path.Combine(Ui.Dir, "..", "..", "bin"));
+			Directory.CreateDirectory(Path.Combine(dir, "Lang"));
+			foreach (string f in new string[] { "ExecuteManager", "ExecuteManager.exe", "Common.dll", "Design.dll", "EMupdate.exe", "Lang/English-default.xml" })
+				File.Copy(Path.Combine(bin, f), Path.Combine(dir, f));
+			Process.Start("chmod", "+x " + Path.Combine(dir, "ExecuteManager")).WaitForExit();
+			File.WriteAllText(Path.Combine(dir, "Options.xml"), "<options checkAVG=\"False\" />");
+			others = Xdotool("search --name \"^Execute Manager 2.1$\"");
+			first = Start();
+			Assert.NotNull(Window(w => w.Contains("Geometry: 1272x")));
+		}
+
+		Process Start()
+		{
+			return Process.Start(new ProcessStartInfo(Path.Combine(dir, "ExecuteManager"), "ExecuteManager.exe") { UseShellExecute = false, WorkingDirectory = dir });
+		}
+
+		static string Xdotool(string args)
+		{
+			Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true });
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output;
+		}
+
+		/// <summary>
+		/// The id of a window of the started programs, titled as the program's windows are, whose
+		/// geometry fits.
+		/// </summary>
+		string Window(Func<string, bool> geometry)
+		{
+			for (int i = 0; i < 150; i++)
+			{
+				foreach (string id in Xdotool("search --name \"^Execute Manager 2.1$\"").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+					if (!others.Contains(id) && geometry(Xdotool("getwindowgeometry " + id))) return id;
+				Thread.Sleep(100);
+			}
+			return null;
+		}
+
+		public void Dispose()
+		{
+			if (!first.HasExited)
+				first.Kill();
+		}
+
+		[Fact]
+		public void ASecondInstanceIsRefused()
+		{
+			Process second = Start();
+			string box = Window(w => !w.Contains("Geometry: 1272x"));
+			Assert.NotNull(box);
+			Xdotool("windowfocus " + box);
+			Xdotool("key --window " + box + " Return");
+			Assert.True(second.WaitForExit(10000));
+			Assert.False(first.HasExited);
+		}
+
+		[Fact]
+		public void CheckForUpdatesStartsTheUpdaterAndCloses()
+		{
+			string main = Window(w => w.Contains("Geometry: 1272x"));
+			// A click soon after the window shows can be lost while the program still starts.
+			for (int i = 0; i < 10 && !first.HasExited; i++)
+			{
+				Xdotool("mousemove --window " + main + " 124 312 click 1");
+				first.WaitForExit(2000);
+			}
+			Assert.True(first.HasExited);
+			Process updater = null;
+			for (int i = 0; i < 100 && updater == null; i++)
+			{
+				Thread.Sleep(100);
+				foreach (Process p in Process.GetProcesses())
+				{
+					try
+					{
+						if (File.ReadAllText("/proc/" + p.Id + "/cmdline").Replace('\0', ' ').Contains(Path.Combine(dir, "EMupdate.exe") + " restart"))
+							updater = p;
+					}
+					catch (IOException) { }
+				}
+			}
+			Assert.NotNull(updater);
+			updater.Kill();
+		}
+	}
+}
