@@ -31,6 +31,24 @@ namespace ExecuteManager.Tests
 		}
 
 		[Fact]
+		public void ListingsOutliveProcessesThatEndMeanwhile()
+		{
+			Explorer();
+			Ui.Do(() => Common.BlocateProcessList.Add(new BlocateProcess("emnothing", false, true)));
+			Process churn = Process.Start(new ProcessStartInfo("sh", "-c 'for i in $(seq 6000); do /bin/true; done'") { UseShellExecute = false });
+			try
+			{
+				for (int i = 0; i < 400 && !churn.HasExited; i++)
+					Ui.Do(() => { Ui.Call(Ui.Main, "UpdateListView"); Ui.Call(Ui.Main, "blocatorTimer_Tick", null, EventArgs.Empty); });
+			}
+			finally
+			{
+				churn.WaitForExit();
+				Ui.Do(() => Common.BlocateProcessList.RemoveAt(Common.BlocateProcessList.Count - 1));
+			}
+		}
+
+		[Fact]
 		public void TerminateKillsTheSelectedProcessAfterTheQuestion()
 		{
 			using (Target t = new Target("emterm"))

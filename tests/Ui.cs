@@ -58,9 +58,15 @@ namespace ExecuteManager.Tests
 
 		public static T Do<T>(Func<T> f)
 		{
+			if (!marshal.InvokeRequired)
+				return f();
 			T result = default(T);
 			Exception error = null;
-			marshal.Invoke((MethodInvoker)delegate { try { result = f(); } catch (Exception e) { error = e; } });
+			IAsyncResult done = marshal.BeginInvoke((MethodInvoker)delegate { try { result = f(); } catch (Exception e) { error = e; } });
+			// An exception that escapes a handler of the program ends the loop, as it ends the program.
+			if (!done.AsyncWaitHandle.WaitOne(60000))
+				throw new TimeoutException("the message loop has ended");
+			marshal.EndInvoke(done);
 			if (error != null)
 				ExceptionDispatchInfo.Capture(error).Throw();
 			return result;
