@@ -87,20 +87,7 @@ namespace ExecuteManager.Tests
 				first.WaitForExit(2000);
 			}
 			Assert.True(first.HasExited);
-			Process updater = null;
-			for (int i = 0; i < 100 && updater == null; i++)
-			{
-				Thread.Sleep(100);
-				foreach (Process p in Process.GetProcesses())
-				{
-					try
-					{
-						if (File.ReadAllText("/proc/" + p.Id + "/cmdline").Replace('\0', ' ').Contains(Path.Combine(dir, "EMupdate.exe") + " restart"))
-							updater = p;
-					}
-					catch (IOException) { }
-				}
-			}
+			Process updater = Target.Started(Path.Combine(dir, "EMupdate.exe") + " restart");
 			Assert.NotNull(updater);
 			updater.Kill();
 		}

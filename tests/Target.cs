@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 
 namespace ExecuteManager.Tests
 {
@@ -24,6 +25,28 @@ namespace ExecuteManager.Tests
 			string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), name);
 			File.Copy("/bin/sleep", path, true);
 			return path;
+		}
+
+		/// <summary>
+		/// Waits up to ten seconds for a process, started by the program, whose command line
+		/// holds that text (arguments apart by spaces); null if none comes.
+		/// </summary>
+		public static Process Started(string commandLine)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				Thread.Sleep(100);
+				foreach (Process p in Process.GetProcesses())
+				{
+					try
+					{
+						if (File.ReadAllText("/proc/" + p.Id + "/cmdline").Replace('\0', ' ').Contains(commandLine))
+							return p;
+					}
+					catch (IOException) { }
+				}
+			}
+			return null;
 		}
 
 		public bool Ended(int ms = 10000)

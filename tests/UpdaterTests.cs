@@ -107,20 +107,7 @@ namespace ExecuteManager.Tests
 			Assert.Empty(Directory.GetFiles(app, "*.backup"));
 
 			Ui.Do(() => form.Close());
-			Process restarted = null;
-			for (int i = 0; i < 100 && restarted == null; i++)
-			{
-				Thread.Sleep(100);
-				foreach (Process p in Process.GetProcesses())
-				{
-					try
-					{
-						if (File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(Path.Combine(app, "ExecuteManager.exe")))
-							restarted = p;
-					}
-					catch (IOException) { }
-				}
-			}
+			Process restarted = Target.Started(Path.Combine(app, "ExecuteManager.exe"));
 			Assert.NotNull(restarted);
 			restarted.Kill();
 		}
