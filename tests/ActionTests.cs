@@ -9,11 +9,6 @@ namespace ExecuteManager.Tests
 {
 	public class ActionTests
 	{
-		static void Click(string handler)
-		{
-			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
-		}
-
 		static ExecuteManager.Action Find(string name)
 		{
 			foreach (ExecuteManager.Action a in Common.ActionsList)
@@ -44,10 +39,10 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void NewActionRunsFromItsStartToItsEndThenLogsOff()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Common.appOptions.playSoundActionsStart = Common.appOptions.playSoundActionsFinish = true;
 			DateTime start = Second(DateTime.Now).AddSeconds(3);
-			Ui.Dialog("NewAction", () => Click("buttonNewAction_Click"), f =>
+			Ui.Dialog("NewAction", () => Ui.Click("buttonNewAction_Click"), f =>
 			{
 				Ui.Find(f, "ActionNameE").Text = "emact";
 				Ui.Find(f, "FileNameE").Text = Target.Program("emact");
@@ -73,9 +68,9 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void ARefusedNameKeepsTheDialogOpen()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Do(() => Common.ActionsList.Add(new ExecuteManager.Action("emtaken", "/bin/true", DateTime.Now, DateTime.Now, ActionStatus.Finished, ProcessWindowStyle.Normal, "", false, ShutDownStyle.None)));
-			Ui.Shown dialog = Ui.Show("NewAction", () => Click("buttonNewAction_Click"));
+			Ui.Shown dialog = Ui.Show("NewAction", () => Ui.Click("buttonNewAction_Click"));
 			Ui.Do(() => Ui.Find(dialog.Form, "ActionNameE").Text = "emtaken");
 			Assert.Equal("This action name is already exist !)", Ui.Message("OK", () => Ui.Press(dialog.Form, "OK")));
 			Assert.True(Ui.Do(() => dialog.Form.Visible));
@@ -87,11 +82,11 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void ModifyWritesTheValuesAndARenameLeavesNoOldFile()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Do(() => { Common.ActionsList.Add(new ExecuteManager.Action("emold", "/bin/true", DateTime.Now.AddDays(1), DateTime.Now.AddDays(2), ActionStatus.Wait, ProcessWindowStyle.Normal, "", false, ShutDownStyle.None)); ExecuteManager.Action.SaveActions(); });
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Select("emold");
-			Ui.Dialog("NewAction", () => Click("buttonModifyAction_Click"), f =>
+			Ui.Dialog("NewAction", () => Ui.Click("buttonModifyAction_Click"), f =>
 			{
 				Assert.Equal("/bin/true", Ui.Find(f, "FileNameE").Text);
 				Ui.Find(f, "ActionNameE").Text = "emnew";
@@ -108,12 +103,12 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void CopiedActionIsPastedUnderASuggestedName()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Do(() => { Common.ActionsList.Add(new ExecuteManager.Action("emcopy", "/bin/true", DateTime.Now.AddDays(1), DateTime.Now.AddDays(2), ActionStatus.Wait, ProcessWindowStyle.Hidden, "x", false, ShutDownStyle.None)); ExecuteManager.Action.SaveActions(); });
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Select("emcopy");
-			Click("copyAction_Click");
-			string name = Ui.Dialog("PasteAction", () => Click("pasteAction_Click"), f =>
+			Ui.Click("copyAction_Click");
+			string name = Ui.Dialog("PasteAction", () => Ui.Click("pasteAction_Click"), f =>
 			{
 				string n = Ui.Find(f, "ActionNameE").Text;
 				Ui.Press(f, "Paste");
@@ -128,13 +123,13 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void StoppedActionFinishesAndFinishedOnesAreRemoved()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			ExecuteManager.Action a = Running("emstop");
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Select("emstop");
-			Click("stopAction_Click");
+			Ui.Click("stopAction_Click");
 			Assert.True(Ui.Wait(() => a.status == ActionStatus.Finished));
-			Click("removeFinishedActions_Click");
+			Ui.Click("removeFinishedActions_Click");
 			Assert.Null(Find("emstop"));
 			Assert.DoesNotContain("emstop", Ui.Rows());
 		}
@@ -142,9 +137,9 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void RemoveAllEmptiesTheListAndTheFolder()
 		{
-			Click("buttonActionsManager_Click");
+			Ui.Click("buttonActionsManager_Click");
 			Ui.Do(() => { Common.ActionsList.Add(new ExecuteManager.Action("emall", "/bin/true", DateTime.Now.AddDays(1), DateTime.Now.AddDays(2), ActionStatus.Wait, ProcessWindowStyle.Normal, "", false, ShutDownStyle.None)); ExecuteManager.Action.SaveActions(); });
-			Ui.Message("Yes", () => Click("removeAllActions_Click"));
+			Ui.Message("Yes", () => Ui.Click("removeAllActions_Click"));
 			Assert.Empty(Ui.Rows());
 			Assert.Empty(Directory.GetFiles(Path.Combine(Ui.Dir, "Actions")));
 		}

@@ -14,11 +14,6 @@ namespace ExecuteManager.Tests
 			Ui.Do(() => { Ui.Call(Ui.Main, "buttonProcessManager_Click", null, EventArgs.Empty); Ui.Call(Ui.Main, "buttonProcessExplorer_Click", null, EventArgs.Empty); });
 		}
 
-		static void Menu(string handler)
-		{
-			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
-		}
-
 		[Fact]
 		public void ExplorerListsARunningProcessWithItsFile()
 		{
@@ -55,9 +50,9 @@ namespace ExecuteManager.Tests
 			{
 				Explorer();
 				Ui.Select(t.Name);
-				Assert.Equal("Do you want terminate emterm process?", Ui.Message("No", () => Menu("buttonTerminateProcess_Click")));
+				Assert.Equal("Do you want terminate emterm process?", Ui.Message("No", () => Ui.Click("buttonTerminateProcess_Click")));
 				Assert.False(t.Ended(500));
-				Ui.Message("Yes", () => Menu("buttonTerminateProcess_Click"));
+				Ui.Message("Yes", () => Ui.Click("buttonTerminateProcess_Click"));
 				Assert.True(t.Ended());
 				Assert.DoesNotContain(t.Name, Ui.Rows());
 			}
@@ -70,11 +65,11 @@ namespace ExecuteManager.Tests
 			{
 				Explorer();
 				Ui.Select(t.Name);
-				Menu("belowNormal_Click");
+				Ui.Click("belowNormal_Click");
 				t.Process.Refresh();
 				Assert.Equal(ProcessPriorityClass.BelowNormal, t.Process.PriorityClass);
 				Ui.Select(t.Name);
-				Menu("changePriority_Popup");
+				Ui.Click("changePriority_Popup");
 				Assert.True(Ui.Do(() => Ui.Get<MenuItem>(Ui.Main, "belowNormal").Checked && !Ui.Get<MenuItem>(Ui.Main, "normal").Checked));
 			}
 		}
@@ -87,7 +82,7 @@ namespace ExecuteManager.Tests
 				Explorer();
 				Ui.Select(t.Name);
 				string html = Path.Combine(Ui.Dir, "modules.htm");
-				int count = Ui.Dialog("ShowModules", () => Menu("buttonShowProcessModules_Click"), f =>
+				int count = Ui.Dialog("ShowModules", () => Ui.Click("buttonShowProcessModules_Click"), f =>
 				{
 					ListView modules = (ListView)Ui.Find(f, "Modules");
 					for (int i = 0; i < 50 && !Ui.Find(f, "Status").Text.EndsWith("modules found"); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
@@ -110,7 +105,7 @@ namespace ExecuteManager.Tests
 			{
 				Explorer();
 				Ui.Select(t.Name);
-				Assert.StartsWith("Can not open Internet Explorer", Ui.Message("OK", () => Menu("google_Click")));
+				Assert.StartsWith("Can not open Internet Explorer", Ui.Message("OK", () => Ui.Click("google_Click")));
 			}
 		}
 
@@ -121,7 +116,7 @@ namespace ExecuteManager.Tests
 			{
 				Explorer();
 				Ui.Select(t.Name);
-				string name = Ui.Dialog("NewBlocateProcess", () => Menu("convertToBlocateProcess_Click"), f =>
+				string name = Ui.Dialog("NewBlocateProcess", () => Ui.Click("convertToBlocateProcess_Click"), f =>
 				{
 					string n = Ui.Find(f, "ProcessNameE").Text;
 					Ui.Press(f, "OK");
@@ -131,7 +126,7 @@ namespace ExecuteManager.Tests
 				Assert.Equal(1, Blocated(t.Name));
 				Explorer();
 				Ui.Select(t.Name);
-				Assert.StartsWith("This process is already blocate", Ui.Message("OK", () => Menu("convertToBlocateProcess_Click")));
+				Assert.StartsWith("This process is already blocate", Ui.Message("OK", () => Ui.Click("convertToBlocateProcess_Click")));
 				Assert.Equal(1, Blocated(t.Name));
 			}
 		}
@@ -160,7 +155,7 @@ namespace ExecuteManager.Tests
 				{
 					Explorer();
 					Ui.Select(t.Name);
-					Menu("avg_Click");
+					Ui.Click("avg_Click");
 					for (int i = 0; i < 50 && !File.Exists(record); i++) System.Threading.Thread.Sleep(100);
 					System.Threading.Thread.Sleep(200);
 					string args = File.ReadAllText(record);

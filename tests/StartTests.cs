@@ -9,11 +9,6 @@ namespace ExecuteManager.Tests
 {
 	public class StartTests
 	{
-		static void Click(string handler)
-		{
-			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
-		}
-
 		static bool Visible()
 		{
 			return Ui.Do(() => Ui.Main.Visible);
@@ -35,30 +30,30 @@ namespace ExecuteManager.Tests
 			Common.GetCommandLine();
 			Ui.Args();
 			Assert.True(Ui.Wait(() => !Ui.Main.Visible));
-			Click("notifyIcon_DoubleClick");
+			Ui.Click("notifyIcon_DoubleClick");
 			Assert.True(Visible());
 		}
 
 		[Fact]
 		public void TrayHidesRestoresAndSwitches()
 		{
-			Click("appHide_Click");
+			Ui.Click("appHide_Click");
 			Assert.False(Visible());
 			Assert.Empty(Ui.Rows());
-			Click("notifyIcon_DoubleClick");
+			Ui.Click("notifyIcon_DoubleClick");
 			Assert.True(Visible());
 
-			Click("appHide_Click");
-			Click("showProcessBlocator_Click");
+			Ui.Click("appHide_Click");
+			Ui.Click("showProcessBlocator_Click");
 			Assert.True(Visible());
 			Assert.Equal("Process manager - Process blocator", Ui.Do(() => Ui.Get<Label>(Ui.Main, "mainLabel").Text));
 
-			Click("notifyIconMenu_Popup");
-			Click("processBlocator_Click");
+			Ui.Click("notifyIconMenu_Popup");
+			Ui.Click("processBlocator_Click");
 			Assert.False(Common.appOptions.allowProcessBlocator);
 			Assert.False(Ui.Do(() => Ui.Get<Timer>(Ui.Main, "blocatorTimer").Enabled));
-			Click("notifyIconMenu_Popup");
-			Click("processBlocator_Click");
+			Ui.Click("notifyIconMenu_Popup");
+			Ui.Click("processBlocator_Click");
 			Assert.True(Common.appOptions.allowProcessBlocator);
 		}
 

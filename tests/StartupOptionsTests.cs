@@ -12,11 +12,6 @@ namespace ExecuteManager.Tests
 	{
 		const string Run = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run";
 
-		static void Click(string handler)
-		{
-			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
-		}
-
 		static string Row(string name)
 		{
 			return Ui.Do(() => { foreach (ListViewItem i in Ui.List.Items) if (i.Text == name) return i.SubItems[1].Text + "|" + i.SubItems[2].Text + "|" + i.SubItems[3].Text; return null; });
@@ -31,7 +26,7 @@ namespace ExecuteManager.Tests
 				(keys[i][0] == "HKLM" ? Registry.LocalMachine : Registry.CurrentUser).OpenSubKey(keys[i][1], true).SetValue("emkey" + i, "/bin/true " + i);
 			try
 			{
-				Click("buttonStartupPrograms_Click");
+				Ui.Click("buttonStartupPrograms_Click");
 				for (int i = 0; i < keys.Length; i++)
 					Assert.Equal("/bin/true " + i + "|" + keys[i][0] + "|" + keys[i][1], Row("emkey" + i));
 			}
@@ -46,8 +41,8 @@ namespace ExecuteManager.Tests
 		public void StartupEntryIsWrittenRenamedAndRemoved()
 		{
 			RegistryKey runOnce = Registry.CurrentUser.OpenSubKey(Run + "Once", true);
-			Click("buttonStartupPrograms_Click");
-			Ui.Dialog("StartupProgram", () => Click("buttonAddSU_Click"), f =>
+			Ui.Click("buttonStartupPrograms_Click");
+			Ui.Dialog("StartupProgram", () => Ui.Click("buttonAddSU_Click"), f =>
 			{
 				Ui.Find(f, "EntryNameE").Text = "emstart";
 				Ui.Find(f, "FileNameE").Text = "/bin/true";
@@ -60,7 +55,7 @@ namespace ExecuteManager.Tests
 			Assert.Equal("/bin/true|HKCU|" + Run + "Once", Row("emstart"));
 
 			Ui.Select("emstart");
-			Ui.Dialog("StartupProgram", () => Click("buttonModifySU_Click"), f =>
+			Ui.Dialog("StartupProgram", () => Ui.Click("buttonModifySU_Click"), f =>
 			{
 				Ui.Find(f, "EntryNameE").Text = "emrenamed";
 				Ui.Press(f, "OK");
@@ -70,14 +65,14 @@ namespace ExecuteManager.Tests
 			Assert.Equal("/bin/true", runOnce.GetValue("emrenamed"));
 
 			Ui.Select("emrenamed");
-			Assert.Equal("Do you want remove emrenamed?", Ui.Message("Yes", () => Click("buttonRemoveSU_Click")));
+			Assert.Equal("Do you want remove emrenamed?", Ui.Message("Yes", () => Ui.Click("buttonRemoveSU_Click")));
 			Assert.Null(runOnce.GetValue("emrenamed"));
 			Assert.Null(Row("emrenamed"));
 		}
 
 		static void Options(Action<Form> set)
 		{
-			Ui.Dialog("Properties", () => Click("buttonOptions_Click"), f => { set(f); Ui.Press(f, Common.GetLang("Save")); return 0; });
+			Ui.Dialog("Properties", () => Ui.Click("buttonOptions_Click"), f => { set(f); Ui.Press(f, Common.GetLang("Save")); return 0; });
 		}
 
 		static CheckBox Box(Form f, string name)
@@ -130,7 +125,7 @@ namespace ExecuteManager.Tests
 		public void AboutNamesTheProgramAndItsAuthor()
 		{
 			Assert.NotNull(Ui.Main);
-			string text = Ui.Dialog("About", () => Click("buttonAbout_Click"), f => { string t = f.Controls[2].Text + " " + f.Controls[1].Text; Ui.Press(f, "Close"); return t; });
+			string text = Ui.Dialog("About", () => Ui.Click("buttonAbout_Click"), f => { string t = f.Controls[2].Text + " " + f.Controls[1].Text; Ui.Press(f, "Close"); return t; });
 			Assert.Equal("Execute Manager 2.1 (c) Tomas Kovar 2004-2005", text);
 		}
 	}

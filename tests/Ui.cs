@@ -148,6 +148,12 @@ namespace ExecuteManager.Tests
 			return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(o, args);
 		}
 
+		/// <summary>Runs a click or menu handler of the main window on the loop.</summary>
+		public static void Click(string handler)
+		{
+			Do(() => Call(Main, handler, null, EventArgs.Empty));
+		}
+
 		public static T Get<T>(object o, string field)
 		{
 			return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

@@ -8,11 +8,6 @@ namespace ExecuteManager.Tests
 {
 	public class WriterBlocatorTests
 	{
-		static void Click(string handler)
-		{
-			Ui.Do(() => Ui.Call(Ui.Main, handler, null, EventArgs.Empty));
-		}
-
 		static bool Logged(string text)
 		{
 			foreach (string s in Common.ItemList)
@@ -35,18 +30,18 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void WriterIsSwitchedClearedSavedAndKeptInItsLog()
 		{
-			Click("buttonProcessManager_Click");
-			Click("buttonWriter_Click");
-			Assert.Equal("Do you want clear all log entries ?", Ui.Message("No", () => Click("buttonClearWriterLog_Click")));
-			Ui.Message("Yes", () => Click("buttonClearWriterLog_Click"));
+			Ui.Click("buttonProcessManager_Click");
+			Ui.Click("buttonWriter_Click");
+			Assert.Equal("Do you want clear all log entries ?", Ui.Message("No", () => Ui.Click("buttonClearWriterLog_Click")));
+			Ui.Message("Yes", () => Ui.Click("buttonClearWriterLog_Click"));
 			Assert.Equal(1, Ui.Do(() => Common.ItemList.Count));
 			Assert.Contains("Entries cleaned", Ui.Rows()[0]);
 
-			Click("buttonWriterActivator_Click");
+			Ui.Click("buttonWriterActivator_Click");
 			Assert.False(Common.appOptions.allowWriter);
 			Assert.Contains("Writer deactivated", File.ReadAllText(Path.Combine(Ui.Dir, "processes.log")));
 			Ui.Do(() => Common.ItemList.Clear());
-			Click("buttonWriterActivator_Click");
+			Ui.Click("buttonWriterActivator_Click");
 			Assert.True(Common.appOptions.allowWriter);
 			string[] rows = Ui.Rows();
 			Assert.Equal(3, rows.Length);
@@ -67,7 +62,7 @@ namespace ExecuteManager.Tests
 
 		static void NewEntry(string name, bool active)
 		{
-			Ui.Dialog("NewBlocateProcess", () => Click("buttonNewBlocateProcess_Click"), f =>
+			Ui.Dialog("NewBlocateProcess", () => Ui.Click("buttonNewBlocateProcess_Click"), f =>
 			{
 				Ui.Find(f, "ProcessNameE").Text = name;
 				((CheckBox)Ui.Find(f, "IsActive")).Checked = active;
@@ -79,8 +74,8 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void BlocatorKillsTheProcessesOfActiveEntriesOnly()
 		{
-			Click("buttonProcessManager_Click");
-			Click("buttonProcessBlocator_Click");
+			Ui.Click("buttonProcessManager_Click");
+			Ui.Click("buttonProcessBlocator_Click");
 			NewEntry("emblock", true);
 			NewEntry("emfree", false);
 			Assert.True(Entry("emblock").PlaySong);
@@ -97,10 +92,10 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void BlocatorEntriesAreModifiedToggledAndRemoved()
 		{
-			Click("buttonProcessManager_Click");
-			Click("buttonProcessBlocator_Click");
+			Ui.Click("buttonProcessManager_Click");
+			Ui.Click("buttonProcessBlocator_Click");
 			NewEntry("emmodify", false);
-			Ui.Shown again = Ui.Show("NewBlocateProcess", () => Click("buttonNewBlocateProcess_Click"));
+			Ui.Shown again = Ui.Show("NewBlocateProcess", () => Ui.Click("buttonNewBlocateProcess_Click"));
 			Ui.Do(() => Ui.Find(again.Form, "ProcessNameE").Text = "emmodify");
 			Assert.Equal("This process is already blocate", Ui.Message("OK", () => Ui.Press(again.Form, "OK")));
 			Ui.Do(() => again.Form.Close());
@@ -108,7 +103,7 @@ namespace ExecuteManager.Tests
 			Assert.Single(Array.FindAll(Ui.Rows(), r => r == "emmodify"));
 
 			Ui.Select("emmodify");
-			Ui.Dialog("NewBlocateProcess", () => Click("buttonModifyBlocateProcess_Click"), f =>
+			Ui.Dialog("NewBlocateProcess", () => Ui.Click("buttonModifyBlocateProcess_Click"), f =>
 			{
 				Assert.False(((CheckBox)Ui.Find(f, "IsActive")).Checked);
 				Ui.Find(f, "ProcessNameE").Text = "emmodified";
@@ -121,18 +116,18 @@ namespace ExecuteManager.Tests
 			Assert.Contains("emmodified", Ui.Rows());
 
 			Ui.Select("emmodified");
-			Click("activateBlocateProcess_Click");
+			Ui.Click("activateBlocateProcess_Click");
 			Assert.True(Entry("emmodified").IsActive);
-			Click("deactivateAllBlocateProcesses_Click");
+			Ui.Click("deactivateAllBlocateProcesses_Click");
 			Assert.False(Entry("emmodified").IsActive);
-			Click("activateAllBlocateProcesses_Click");
+			Ui.Click("activateAllBlocateProcesses_Click");
 			Assert.True(Entry("emmodified").IsActive);
 
 			Ui.Select("emmodified");
-			Ui.Message("Yes", () => Click("buttonRemoveBlocateProcess_Click"));
+			Ui.Message("Yes", () => Ui.Click("buttonRemoveBlocateProcess_Click"));
 			Assert.Null(Entry("emmodified"));
 			Assert.DoesNotContain("emmodified", File.ReadAllText(Path.Combine(Ui.Dir, "BlocateProcesses.xml")));
-			Ui.Message("Yes", () => Click("removeAllBlocateProcesses_Click"));
+			Ui.Message("Yes", () => Ui.Click("removeAllBlocateProcesses_Click"));
 			Assert.Empty(Ui.Rows());
 		}
 
