@@ -52,6 +52,7 @@ namespace ExecuteManager.Tests
 				Ui.Select(t.Name);
 				Assert.Equal("Do you want terminate emterm process?", Ui.Message("No", () => Ui.Click("buttonTerminateProcess_Click")));
 				Assert.False(t.Ended(500));
+				Ui.Select(t.Name);
 				Ui.Message("Yes", () => Ui.Click("buttonTerminateProcess_Click"));
 				Assert.True(t.Ended());
 				Assert.DoesNotContain(t.Name, Ui.Rows());

@@ -25,6 +25,7 @@ namespace ExecuteManager.Tests
 		public static readonly string Dir = Path.GetDirectoryName(typeof(Ui).Assembly.Location);
 		static Control marshal;
 		static MainForm main;
+		static string selected;
 		public static string StartLabel;
 
 		static Ui()
@@ -148,10 +149,20 @@ namespace ExecuteManager.Tests
 			return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(o, args);
 		}
 
-		/// <summary>Runs a click or menu handler of the main window on the loop.</summary>
+		/// <summary>
+		/// Runs a click or menu handler of the main window on the loop, with the row that Select
+		/// chose selected again first: the process monitor rebuilds the list, and selects its first
+		/// row, whenever a process starts or ends.
+		/// </summary>
 		public static void Click(string handler)
 		{
-			Do(() => Call(Main, handler, null, EventArgs.Empty));
+			Do(() =>
+			{
+				if (selected != null)
+					foreach (ListViewItem item in List.Items) item.Selected = item.Text == selected;
+				selected = null;
+				Call(Main, handler, null, EventArgs.Empty);
+			});
 		}
 
 		public static T Get<T>(object o, string field)
@@ -204,10 +215,10 @@ namespace ExecuteManager.Tests
 			return Do(() => { string[] r = new string[List.Items.Count]; for (int i = 0; i < r.Length; i++) r[i] = List.Items[i].Text; return r; });
 		}
 
-		/// <summary>Selects the row whose first column is that text.</summary>
+		/// <summary>Selects the row whose first column is that text, for the next Click.</summary>
 		public static void Select(string text)
 		{
-			Do(() => { foreach (ListViewItem item in List.Items) item.Selected = item.Text == text; });
+			selected = text;
 		}
 	}
 }
