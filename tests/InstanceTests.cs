@@ -89,6 +89,12 @@ namespace ExecuteManager.Tests
 			Assert.True(first.HasExited);
 			Process updater = Target.Started(Path.Combine(dir, "EMupdate.exe") + " restart");
 			Assert.NotNull(updater);
+			// The updater's restart starts the program in the runtime the updater runs in; the
+			// updater, still running then, is no second instance.
+			Process restarted = Process.Start(new ProcessStartInfo("mono-sgen", "ExecuteManager.exe") { UseShellExecute = false, WorkingDirectory = dir });
+			Assert.NotNull(Window(w => w.Contains("Geometry: 1272x")));
+			Assert.False(restarted.HasExited);
+			restarted.Kill();
 			updater.Kill();
 		}
 	}

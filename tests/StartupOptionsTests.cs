@@ -46,7 +46,10 @@ namespace ExecuteManager.Tests
 			{
 				Ui.Find(f, "EntryNameE").Text = "emstart";
 				Ui.Find(f, "FileNameE").Text = "/bin/true";
+				((ComboBox)Ui.Find(f, "Key")).SelectedIndex = 2;
 				((ComboBox)Ui.Find(f, "Root")).SelectedItem = "HKCU";
+				Assert.Equal(Run, ((ComboBox)Ui.Find(f, "Key")).SelectedItem);
+				Assert.False(((ComboBox)Ui.Find(f, "Key")).Items.Contains(Run + "OnceEx"));
 				((ComboBox)Ui.Find(f, "Key")).SelectedIndex = 1;
 				Ui.Press(f, "OK");
 				return 0;

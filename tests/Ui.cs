@@ -199,9 +199,18 @@ namespace ExecuteManager.Tests
 					File.WriteAllText(Path.Combine(Dir, "Options.xml"), "<options actionsPath=\"" + Dir + "\\Actions\" checkAVG=\"False\" selectedMainPanel=\"ActionsManagerSelected\" />");
 					main = Do(() => { MainForm m = new MainForm(); m.Show(); return m; });
 					StartLabel = Do(() => Get<Label>(main, "mainLabel").Text);
+					// The monitor's first poll keeps the running processes unreported: the tests'
+					// processes start after it.
+					Wait(() => Snapshot().Count > 0);
 				}
 				return main;
 			}
+		}
+
+		/// <summary>The processes that the main window's monitor saw at its last poll.</summary>
+		public static System.Collections.ArrayList Snapshot()
+		{
+			return Get<System.Collections.ArrayList>(Get<ProcessMonitor>(Main, "processMonitor"), "tempList");
 		}
 
 		public static ListView List

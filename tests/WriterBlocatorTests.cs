@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using ExecuteManager;
@@ -25,6 +26,23 @@ namespace ExecuteManager.Tests
 				t.Process.Kill();
 				Assert.True(Ui.Wait(() => Logged("process emwrite.exe terminated")));
 			}
+		}
+
+		[Fact]
+		public void WriterNamesProcessesThatEndBeforeTheirStartIsHandled()
+		{
+			Ui.Click("buttonProcessManager_Click");
+			Ui.Click("buttonProcessExplorer_Click");
+			Ui.Do(() => Common.ItemList.Clear());
+			// Batches of processes start together, apart from any ends, and end one after another,
+			// some while the starts before theirs are still being handled.
+			string path = Target.Program("emshort");
+			Process sh = Process.Start(new ProcessStartInfo("sh", "-c 'for i in 1 2 3 4; do for t in 0.2 0.4 0.6 0.8 1 1.2; do " + path + " $t & done; sleep 2.5; done'") { UseShellExecute = false });
+			sh.WaitForExit();
+			// The monitor polls again, past all of them, before the next test starts processes.
+			Assert.True(Ui.Wait(() => { foreach (Process p in Ui.Snapshot()) if (p.Id == sh.Id) return false; return true; }));
+			Assert.True(Ui.Do(() => Logged("process emshort.exe started")));
+			Assert.False(Ui.Do(() => Logged("unknown error")));
 		}
 
 		[Fact]

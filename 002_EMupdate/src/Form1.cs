@@ -261,7 +261,7 @@ namespace EMupdate
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Execute Manager Update 1.0";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainForm_Closing);
-			this.Load += new System.EventHandler(this.MainForm_Load);
+			this.Shown += new System.EventHandler(this.MainForm_Load);
 			this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.MainForm_HelpRequested);
 			this.Closed += new System.EventHandler(this.MainForm_Closed);
 			((System.ComponentModel.ISupportInitialize)(this.Timer)).EndInit();
@@ -380,7 +380,7 @@ namespace EMupdate
 					if(Convert.ToInt32(com[2]) > common.Build)
 					{			
 						this.ListView.Items.Add(new ListViewItem(new String[]{
-																				 "Update of" + "Common.dll",
+																				 "Update of " + "Common.dll",
 																				 com[0]+"."+com[1]+"."+com[2],
 																				 com[3] + " Kb"}));
 						installs.Add(new Install(GetMirror() +

@@ -169,7 +169,7 @@ namespace ExecuteManager
 				// Each tick compares this snapshot with the one kept from the previous tick,
 				// matching processes by Id. New processes are searched for only when the count
 				// grew, and ended ones only when it shrank.
-				procs=Process.GetProcesses();
+				procs=GetProcesses();
 
 				// Recherche de nouveaux processus lancés
 				if (procs.Length > tempList.Count)
@@ -214,9 +214,6 @@ namespace ExecuteManager
 				// previous one.
 				foreach (Process p in procs)
 				{
-					// The name is read while the process runs, so that it can still be read
-					// after the process has ended.
-					try { string name = p.ProcessName; } catch { }
 					tempList.Add(p);
 				}
 			}
@@ -226,7 +223,7 @@ namespace ExecuteManager
 				tempList.Clear();
 				// After an error, the kept list is rebuilt from a fresh snapshot, so the next tick
 				// compares against the current processes rather than a partly updated list.
-				Process[] copy=Process.GetProcesses();
+				Process[] copy=GetProcesses();
 				foreach (Process p in copy)
 				{
 					tempList.Add(p);
@@ -235,6 +232,21 @@ namespace ExecuteManager
 				// Signalement de l'erreur
 				Error(this, ex, DateTime.Now);
 			}	
+		}
+
+		/// <summary>
+		/// The running processes, each with its name read at once, so that it can still be read
+		/// when the process ends before its event is handled. A process that has ended already is
+		/// left out, as one that ended before the poll.
+		/// </summary>
+		private static Process[] GetProcesses()
+		{
+			ArrayList running = new ArrayList();
+			foreach (Process p in Process.GetProcesses())
+			{
+				try { string name = p.ProcessName; running.Add(p); } catch { }
+			}
+			return (Process[])running.ToArray(typeof(Process));
 		}
 
 		#region Fonctions de la classe Object

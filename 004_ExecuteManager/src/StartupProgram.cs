@@ -22,6 +22,7 @@ namespace ExecuteManager
 		private exButton IDOK;
 		private exButton IDCANCEL;
 		private System.Windows.Forms.OpenFileDialog OpenFile;
+		private const string RunOnceEx = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx";
 		private bool modify = false;
 		private string oldName, oldRoot, oldKey;
 
@@ -122,6 +123,7 @@ namespace ExecuteManager
 			this.Root.Name = "Root";
 			this.Root.Size = new System.Drawing.Size(64, 21);
 			this.Root.TabIndex = 3;
+			this.Root.SelectedIndexChanged += new System.EventHandler(this.Root_SelectedIndexChanged);
 			// 
 			// Key
 			// 
@@ -129,7 +131,7 @@ namespace ExecuteManager
 			this.Key.Items.AddRange(new object[] {
 				"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run",
 				"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce",
-				"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx"});
+				RunOnceEx});
 			this.Key.Location = new System.Drawing.Point(80, 112);
 			this.Key.Name = "Key";
 			this.Key.Size = new System.Drawing.Size(328, 21);
@@ -179,6 +181,17 @@ namespace ExecuteManager
 		{
 			// Any root tag other than "HKLM" is HKEY_CURRENT_USER, as in the panel's remove.
 			return (root == "HKLM" ? Registry.LocalMachine : Registry.CurrentUser).OpenSubKey(keyPath, true);
+		}
+
+		private void Root_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			// The panel lists RunOnceEx under HKLM only: HKCU has no such key.
+			if ((string)this.Root.SelectedItem == "HKCU")
+				this.Key.Items.Remove(RunOnceEx);
+			else if (!this.Key.Items.Contains(RunOnceEx))
+				this.Key.Items.Add(RunOnceEx);
+			if (this.Key.SelectedIndex < 0)
+				this.Key.SelectedIndex = 0;
 		}
 
 		private void Browse_Click(object sender, System.EventArgs e)
