@@ -17,6 +17,9 @@ namespace ExecuteManager.Tests
 			Name = name;
 			Path = Program(name);
 			Process = Process.Start(new ProcessStartInfo(Path, "120") { UseShellExecute = false });
+			// Until it runs the copy, the new process bears the name of the test host.
+			for (int i = 0; i < 100 && File.ReadAllText("/proc/" + Process.Id + "/comm").Trim() != name; i++)
+				Thread.Sleep(10);
 		}
 
 		/// <summary>The copy of sleep of that name, not started.</summary>

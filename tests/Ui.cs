@@ -87,6 +87,8 @@ namespace ExecuteManager.Tests
 
 			public void End()
 			{
+				if (!done.AsyncWaitHandle.WaitOne(60000))
+					throw new TimeoutException("the action still waits, on a form other than the one expected");
 				marshal.EndInvoke(done);
 				if (error != null)
 					ExceptionDispatchInfo.Capture(error).Throw();
