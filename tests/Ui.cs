@@ -62,14 +62,9 @@ namespace ExecuteManager.Tests
 			if (!marshal.InvokeRequired)
 				return f();
 			T result = default(T);
-			Exception error = null;
-			IAsyncResult done = marshal.BeginInvoke((MethodInvoker)delegate { try { result = f(); } catch (Exception e) { error = e; } });
-			// An exception that escapes a handler of the program ends the loop, as it ends the program.
-			if (!done.AsyncWaitHandle.WaitOne(60000))
-				throw new TimeoutException("the message loop has ended");
-			marshal.EndInvoke(done);
-			if (error != null)
-				ExceptionDispatchInfo.Capture(error).Throw();
+			Shown call = new Shown();
+			call.done = marshal.BeginInvoke((MethodInvoker)delegate { try { result = f(); } catch (Exception e) { call.error = e; } });
+			call.End();
 			return result;
 		}
 
@@ -85,10 +80,15 @@ namespace ExecuteManager.Tests
 			internal IAsyncResult done;
 			internal Exception error;
 
+			/// <summary>
+			/// Waits up to a minute for the action: an exception that escapes a handler of the
+			/// program ends the loop, as it ends the program, and an action can wait on a form
+			/// other than the one expected.
+			/// </summary>
 			public void End()
 			{
 				if (!done.AsyncWaitHandle.WaitOne(60000))
-					throw new TimeoutException("the action still waits, on a form other than the one expected");
+					throw new TimeoutException("the message loop has ended, or the action waits on another form");
 				marshal.EndInvoke(done);
 				if (error != null)
 					ExceptionDispatchInfo.Capture(error).Throw();
