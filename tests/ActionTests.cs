@@ -69,7 +69,7 @@ namespace ExecuteManager.Tests
 		public void ARefusedNameKeepsTheDialogOpen()
 		{
 			Ui.Click("buttonActionsManager_Click");
-			Ui.Do(() => Common.ActionsList.Add(new ExecuteManager.Action("emtaken", "/bin/true", DateTime.Now, DateTime.Now, ActionStatus.Finished, ProcessWindowStyle.Normal, "", false, ShutDownStyle.None)));
+			Ui.Do(() => Common.ActionsList.Add(new ExecuteManager.Action("emtaken", "/bin/true", DateTime.Now.AddDays(1), DateTime.Now.AddDays(2), ActionStatus.Finished, ProcessWindowStyle.Normal, "", false, ShutDownStyle.None)));
 			Ui.Shown dialog = Ui.Show("NewAction", () => Ui.Click("buttonNewAction_Click"));
 			Ui.Do(() => Ui.Find(dialog.Form, "ActionNameE").Text = "emtaken");
 			Assert.Equal("This action name is already exist !)", Ui.Message("OK", () => Ui.Press(dialog.Form, "OK")));

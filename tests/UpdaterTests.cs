@@ -80,11 +80,12 @@ namespace ExecuteManager.Tests
 			});
 		}
 
+		/// <summary>Waits for the status, and for the check that sets it to end.</summary>
 		static bool WaitFor(Form f, string status)
 		{
 			for (int i = 0; i < 300; i++)
 			{
-				if (Status(f).StartsWith(status)) return true;
+				if (Status(f).StartsWith(status) && Ui.Do(() => Ui.Get<Button>(f, "Chceck").Enabled)) return true;
 				Thread.Sleep(100);
 			}
 			return false;

@@ -321,16 +321,27 @@ namespace EMupdate
 					Application.StartupPath + "\\Design.dll").FileVersion);
 		}
 
+		// CheckUpdates and Install run on a worker thread, which reads and downloads; each change
+		// of a control is Invoked on the form's thread, since Mono breaks a control changed from
+		// another thread while its own thread paints it.
+		private void Status(string text)
+		{
+			Invoke((MethodInvoker)delegate { StatusBar.Text = text; });
+		}
+
 		private void CheckUpdates()
 		{
-			Chceck.Enabled = false;
-			canExit = false;
-			StatusBar.Text = "Checking for updates ..";
+			Invoke((MethodInvoker)delegate
+			{
+				Chceck.Enabled = false;
+				canExit = false;
+				StatusBar.Text = "Checking for updates ..";
+				ListView.Items.Clear();
+				installs.Clear();
+			});
 			wc = new WebClient();
 			ArrayList versionText = new ArrayList();
 			ArrayList userLanguages = new ArrayList();
-			ListView.Items.Clear();
-			installs.Clear();
 			try
 			{
 				Stream stream = wc.OpenRead(GetMirror() +
@@ -354,55 +365,67 @@ namespace EMupdate
 					string installSize = srinstall.ReadLine();
 					srinstall.Close();
 					newVersion = true;
-					this.ListView.Items.Add(new ListViewItem(new String[]{
-																			 "New version of Execute Manager",
-																			 header[0] + "." + header[1],
-																			 installSize + " Kb"}));
-					installs.Add(new Install(GetMirror() +
-						"/executemanager/download/em_setup.msi",Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
-						"\\em_setup.msi",ListView.Items.Count-1,installSize,false));
+					Invoke((MethodInvoker)delegate
+					{
+						this.ListView.Items.Add(new ListViewItem(new String[]{
+																				 "New version of Execute Manager",
+																				 header[0] + "." + header[1],
+																				 installSize + " Kb"}));
+						installs.Add(new Install(GetMirror() +
+							"/executemanager/download/em_setup.msi",Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
+							"\\em_setup.msi",ListView.Items.Count-1,installSize,false));
+					});
 				}
 				else
 				{					
 					string[] exe = ((string)versionText[0]).Split(delimiters);
 					if(Convert.ToInt32(exe[2]) > executemanager.Build)
 					{		
-						this.ListView.Items.Add(new ListViewItem(new String[]{
-																				 "Update of ExecuteManager.exe",
-																				 exe[0]+"."+exe[1]+"."+exe[2],
-																				 exe[3] + " Kb"}));
-						installs.Add(new Install(GetMirror() +
-							"/executemanager/download/21/ExecuteManager.exe",
-							Application.StartupPath + "\\ExecuteManager.exe",
-							ListView.Items.Count-1,exe[3],false));
+						Invoke((MethodInvoker)delegate
+						{
+							this.ListView.Items.Add(new ListViewItem(new String[]{
+																					 "Update of ExecuteManager.exe",
+																					 exe[0]+"."+exe[1]+"."+exe[2],
+																					 exe[3] + " Kb"}));
+							installs.Add(new Install(GetMirror() +
+								"/executemanager/download/21/ExecuteManager.exe",
+								Application.StartupPath + "\\ExecuteManager.exe",
+								ListView.Items.Count-1,exe[3],false));
+						});
 					}
 					string[] com = ((string)versionText[1]).Split(delimiters);
 					if(Convert.ToInt32(com[2]) > common.Build)
 					{			
-						this.ListView.Items.Add(new ListViewItem(new String[]{
-																				 "Update of " + "Common.dll",
-																				 com[0]+"."+com[1]+"."+com[2],
-																				 com[3] + " Kb"}));
-						installs.Add(new Install(GetMirror() +
-							"/executemanager/download/21/Common.dll",
-							Application.StartupPath + "\\Common.dll",
-							ListView.Items.Count-1,com[3],false));						
+						Invoke((MethodInvoker)delegate
+						{
+							this.ListView.Items.Add(new ListViewItem(new String[]{
+																					 "Update of " + "Common.dll",
+																					 com[0]+"."+com[1]+"."+com[2],
+																					 com[3] + " Kb"}));
+							installs.Add(new Install(GetMirror() +
+								"/executemanager/download/21/Common.dll",
+								Application.StartupPath + "\\Common.dll",
+								ListView.Items.Count-1,com[3],false));
+						});
 					}
 					string[] des = ((string)versionText[2]).Split(delimiters);
 					if(Convert.ToInt32(des[2]) > design.Build)
 					{		
-						this.ListView.Items.Add(new ListViewItem(new String[]{
-																				 "Update of Design.dll",
-																				 des[0]+"."+des[1]+"."+des[2],
-																				 des[3] + " Kb"}));
-						installs.Add(new Install(GetMirror() +
-							"/executemanager/download/21/Design.dll",
-							Application.StartupPath + "\\Design.dll",
-							ListView.Items.Count-1,des[3],false));
+						Invoke((MethodInvoker)delegate
+						{
+							this.ListView.Items.Add(new ListViewItem(new String[]{
+																					 "Update of Design.dll",
+																					 des[0]+"."+des[1]+"."+des[2],
+																					 des[3] + " Kb"}));
+							installs.Add(new Install(GetMirror() +
+								"/executemanager/download/21/Design.dll",
+								Application.StartupPath + "\\Design.dll",
+								ListView.Items.Count-1,des[3],false));
+						});
 					}
 					versionText.Clear();
 					sr.Close();
-					StatusBar.Text = "Checking for new languages ..";
+					Status("Checking for new languages ..");
 					string[] langPath = Directory.GetFiles(Application.StartupPath + 
 						"\\Lang","*.xml");										
 					foreach(string path in langPath)
@@ -451,48 +474,60 @@ namespace EMupdate
 						}
 						if(isNewer)
 						{
-							this.ListView.Items.Add(new ListViewItem(new String[]{
-																					 l1.name + " language",
-																					 l1.version.ToString(),
-																					 " 13 Kb"}));
-							installs.Add(new Install(GetMirror() +
-								"/executemanager/download/21/languages/" + l1.name + ".xml",
-								Application.StartupPath + "\\Lang\\" + l1.name + ".xml",
-								ListView.Items.Count-1,"13",true));
+							Invoke((MethodInvoker)delegate
+							{
+								this.ListView.Items.Add(new ListViewItem(new String[]{
+																						 l1.name + " language",
+																						 l1.version.ToString(),
+																						 " 13 Kb"}));
+								installs.Add(new Install(GetMirror() +
+									"/executemanager/download/21/languages/" + l1.name + ".xml",
+									Application.StartupPath + "\\Lang\\" + l1.name + ".xml",
+									ListView.Items.Count-1,"13",true));
+							});
 						}
 					}					
 				}
-				if(installs.Count > 0)
+				Invoke((MethodInvoker)delegate
 				{
-					StatusBar.Text = installs.Count + " updates found, select and press Install selected";
-					InstallSelected.Enabled = true;
-				}
-				else
-				{
-					StatusBar.Text = "No Execute Manager updates are available";
-				}
+					if(installs.Count > 0)
+					{
+						StatusBar.Text = installs.Count + " updates found, select and press Install selected";
+						InstallSelected.Enabled = true;
+					}
+					else
+					{
+						StatusBar.Text = "No Execute Manager updates are available";
+					}
+				});
 			}
 			catch(Exception)
 			{
-				StatusBar.Text = "Update operation failed. Try select other Mirror.";
+				Status("Update operation failed. Try select other Mirror.");
 			}
 			finally
 			{
-				canExit = true;
-				Chceck.Enabled = true;
+				Invoke((MethodInvoker)delegate
+				{
+					canExit = true;
+					Chceck.Enabled = true;
+				});
 			}
 		}
 
 		private void Install()
 		{
-			InstallSelected.Enabled = Cancel.Enabled = Chceck.Enabled = false;
-			canExit = false;
+			Invoke((MethodInvoker)delegate
+			{
+				InstallSelected.Enabled = Cancel.Enabled = Chceck.Enabled = false;
+				canExit = false;
+			});
 			try
 			{
 				if(ListView.CheckedItems.Count > 0)
 				{
 					install = true;
-					StatusBar.Text = "Starting download ..";
+					Status("Starting download ..");
 					foreach(ListViewItem item in ListView.Items)
 					{
 						if(item.Checked)
@@ -501,13 +536,16 @@ namespace EMupdate
 							{
 								if(item.Index == ins.index)
 								{
-									item.BackColor = Color.LightGreen;
-									ListView.Update();
+									Invoke((MethodInvoker)delegate
+									{
+										item.BackColor = Color.LightGreen;
+										ListView.Update();
+									});
 									if(!newVersion)
 									{
 										if(!ins.isLang)
 										{
-											StatusBar.Text = "Creating backup ..";
+											Status("Creating backup ..");
 											File.Copy(ins.place,ins.place + ".backup");
 										}
 									}
@@ -518,11 +556,11 @@ namespace EMupdate
 											File.Delete(ins.place);
 										}
 									}
-									StatusBar.Text = "Downloading " + item.SubItems[0].Text;
+									Status("Downloading " + item.SubItems[0].Text);
 									try
 									{
 										f = new FileInfo(ins.place);
-										ProgressBar.Maximum = Convert.ToInt32(ins.size);
+										Invoke((MethodInvoker)delegate { ProgressBar.Maximum = Convert.ToInt32(ins.size); });
 										Timer.Start();
 										wc.DownloadFile(ins.fileName,ins.place);										
 									}
@@ -547,15 +585,18 @@ namespace EMupdate
 											File.Delete(ins.place + ".backup");
 										}
 										Timer.Stop();
-										ProgressBar.Value = 0;
+										Invoke((MethodInvoker)delegate { ProgressBar.Value = 0; });
 									}
 									if(!File.Exists(ins.place))
 									{
-										item.BackColor = Color.Red;
-										ListView.Update();
+										Invoke((MethodInvoker)delegate
+										{
+											item.BackColor = Color.Red;
+											ListView.Update();
+										});
 									}
-									StatusBar.Text = "Downloading of " +
-										item.SubItems[0].Text + " copmlete";
+									Status("Downloading of " +
+										item.SubItems[0].Text + " copmlete");
 								}
 							}
 						}
@@ -563,7 +604,7 @@ namespace EMupdate
 					if(!newVersion)
 					{
 						CheckVersions();
-						StatusBar.Text = "Downloading finished";
+						Status("Downloading finished");
 						installs.Clear();
 						Thread thr = new Thread(new ThreadStart(CheckUpdates));
 						thr.Start();
@@ -590,12 +631,15 @@ namespace EMupdate
 			catch(Exception)
 			{
 				installs.Clear();
-				StatusBar.Text = "Update operation failed. Try select other Mirror.";
+				Status("Update operation failed. Try select other Mirror.");
 			}
 			finally
 			{
-				canExit = true;
-				InstallSelected.Enabled = Cancel.Enabled = true;
+				Invoke((MethodInvoker)delegate
+				{
+					canExit = true;
+					InstallSelected.Enabled = Cancel.Enabled = true;
+				});
 			}
 		}
 

@@ -225,28 +225,43 @@ namespace ExecuteManager
 			lm.Start();
 		}
 
+		// Reads the modules on a worker thread; each change of a control is Invoked on the
+		// dialog's thread, since Mono breaks a control changed from another thread. Invoke
+		// throws once the dialog is closed.
 		private void LoadModules()
 		{
-			this.Status.Text = Common.GetLang("Loading modules ..");
-			Process[] AllProcesses = Process.GetProcessesByName(processMame);
-			foreach (Process ThisProcess in AllProcesses)
+			try
 			{
-				try
+				Invoke((MethodInvoker)delegate { this.Status.Text = Common.GetLang("Loading modules .."); });
+				Process[] AllProcesses = Process.GetProcessesByName(processMame);
+				foreach (Process ThisProcess in AllProcesses)
 				{
-					this.ProcessName.Text = ThisProcess.MainModule.ModuleName;
-					ProcessModuleCollection pmc = ThisProcess.Modules;
-					for (int i = 0; i < pmc.Count; i ++)
+					try
 					{
-						Modules.Items.Add(new ListViewItem(new string[] {pmc[i].ModuleName, pmc[i].FileName, pmc[i].FileVersionInfo.FileVersion, pmc[i].FileVersionInfo.Language, pmc[i].FileVersionInfo.LegalCopyright},-1));
+						string name = ThisProcess.MainModule.ModuleName;
+						Invoke((MethodInvoker)delegate { this.ProcessName.Text = name; });
+						ProcessModuleCollection pmc = ThisProcess.Modules;
+						for (int i = 0; i < pmc.Count; i ++)
+						{
+							ListViewItem item = new ListViewItem(new string[] {pmc[i].ModuleName, pmc[i].FileName, pmc[i].FileVersionInfo.FileVersion, pmc[i].FileVersionInfo.Language, pmc[i].FileVersionInfo.LegalCopyright},-1);
+							Invoke((MethodInvoker)delegate { Modules.Items.Add(item); });
+						}
+					}
+					catch 
+					{
+						Invoke((MethodInvoker)delegate
+						{
+							this.Save.Enabled = false;
+							this.ProcessName.Text = Common.GetLang("Can not load modules");
+						});
 					}
 				}
-				catch 
-				{
-					this.Save.Enabled = false;
-					this.ProcessName.Text = Common.GetLang("Can not load modules");
-				}
+				Invoke((MethodInvoker)delegate { Status.Text = Modules.Items.Count + " " + Common.GetLang("modules found"); });
 			}
-			Status.Text = Modules.Items.Count + " " + Common.GetLang("modules found");
+			catch (InvalidOperationException)
+			{
+				// The dialog was closed before its modules were loaded: nothing is left to show them.
+			}
 		}
 
 		private void IDOK_Click(object sender, System.EventArgs e)
