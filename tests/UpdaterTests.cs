@@ -120,6 +120,11 @@ namespace ExecuteManager.Tests
 			Form form = Ui.Do(() => { Form f = new EMupdate.MainForm(); f.Show(); return f; });
 			Assert.True(WaitFor(form, "1 updates found"), Status(form));
 			Assert.Equal(new[] { "New version of Execute Manager|2.2|512 Kb" }, Rows(form));
+
+			// The mirror has no em_setup.msi: the failed download is marked, and nothing is started.
+			Ui.Do(() => { Ui.Get<ListView>(form, "ListView").Items[0].Checked = true; Ui.Call(form, "InstallSelected_Click", null, EventArgs.Empty); });
+			Assert.True(Ui.Wait(() => Ui.Get<Button>(form, "Cancel").Enabled && (Status(form).StartsWith("Downloading of") || Status(form).StartsWith("Update operation failed"))), Status(form));
+			Assert.Equal("Downloading of New version of Execute Manager copmlete", Status(form));
 			Ui.Do(() => form.Close());
 		}
 	}

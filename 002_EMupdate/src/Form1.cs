@@ -276,8 +276,8 @@ namespace EMupdate
 		[STAThread]
 		static void Main() 
 		{
-			if(Environment.OSVersion.Version.Major >= 5 &&
-				Environment.OSVersion.Version.Minor >= 1)
+			if(Environment.OSVersion.Version.Major > 5 || (Environment.OSVersion.Version.Major == 5 &&
+				Environment.OSVersion.Version.Minor >= 1))
 			{
 				Application.EnableVisualStyles();
 			}
@@ -342,11 +342,12 @@ namespace EMupdate
 			wc = new WebClient();
 			ArrayList versionText = new ArrayList();
 			ArrayList userLanguages = new ArrayList();
+			Stream stream = null, stream2 = null;
 			try
 			{
-				Stream stream = wc.OpenRead(GetMirror() +
+				stream = wc.OpenRead(GetMirror() +
 					"/executemanager/update/actualversions.txt");
-				Stream stream2 = wc.OpenRead(GetMirror() + "/executemanager/update/21/languages.txt");				
+				stream2 = wc.OpenRead(GetMirror() + "/executemanager/update/21/languages.txt");				
 				StreamReader sr = new StreamReader(stream);
 				StreamReader sr2 = new StreamReader(stream2);
 				string line;
@@ -357,8 +358,8 @@ namespace EMupdate
 				sr.Close();
 				char[] delimiters = {'.',':'};
 				string[] header = ((string)versionText[0]).Split(delimiters);
-				if(Convert.ToInt32(header[0]) > executemanager.Major ||
-					Convert.ToInt32(header[1]) > executemanager.Minor)
+				if(Convert.ToInt32(header[0]) > executemanager.Major || (Convert.ToInt32(header[0]) == executemanager.Major &&
+					Convert.ToInt32(header[1]) > executemanager.Minor))
 				{		
 					Stream install = wc.OpenRead(GetMirror() + "/executemanager/update/install.txt");
 					StreamReader srinstall = new StreamReader(install);
@@ -450,7 +451,7 @@ namespace EMupdate
 							}
 						}
 						xtr.Close();
-						if(name != "" || version != "")	
+						if(name != "" && version != "")	
 						{
 							userLanguages.Add(new Languages(name,version));	
 						}
@@ -507,6 +508,8 @@ namespace EMupdate
 			}
 			finally
 			{
+				if(stream != null) stream.Close();
+				if(stream2 != null) stream2.Close();
 				Invoke((MethodInvoker)delegate
 				{
 					canExit = true;
@@ -527,6 +530,7 @@ namespace EMupdate
 				if(ListView.CheckedItems.Count > 0)
 				{
 					install = true;
+					newInstallOk = true;
 					Status("Starting download ..");
 					foreach(ListViewItem item in ListView.Items)
 					{
@@ -572,10 +576,10 @@ namespace EMupdate
 											{
 												File.Move(ins.place + ".backup",ins.place);
 											}
-											else
-											{
-												newInstallOk = false;
-											}
+										}
+										else
+										{
+											newInstallOk = false;
 										}
 									}
 									finally
@@ -632,6 +636,7 @@ namespace EMupdate
 			{
 				installs.Clear();
 				Status("Update operation failed. Try select other Mirror.");
+				Invoke((MethodInvoker)delegate { Chceck.Enabled = true; });
 			}
 			finally
 			{
