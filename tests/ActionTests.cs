@@ -157,29 +157,36 @@ namespace ExecuteManager.Tests
 		public void SavedActionsLoadWithEveryValue()
 		{
 			Assert.NotNull(Ui.Main);
-			Ui.Do(() =>
+			DateTime start = new DateTime(2030, 1, 2, 3, 4, 5);
+			object[] kept = Ui.Do(() =>
 			{
-				object[] kept = Common.ActionsList.ToArray();
-				DateTime start = new DateTime(2030, 1, 2, 3, 4, 5);
+				object[] k = Common.ActionsList.ToArray();
 				Common.ActionsList.Clear();
 				Common.ActionsList.Add(new ExecuteManager.Action("emsaved", "/bin/true", start, start.AddHours(1), ActionStatus.Finished,
 					ProcessWindowStyle.Minimized, "a \"b\"", true, ShutDownStyle.Restart, true, new DateTime(1, 1, 1, 2, 0, 30), 3));
-				try
+				ExecuteManager.Action.SaveActions();
+				Common.ActionsList.Clear();
+				return k;
+			});
+			// A file without its times is refused alone; the files after it still load.
+			File.WriteAllText(ActionFile("embad"), "<action><propertie actionName=\"embad\" /></action>");
+			try
+			{
+				Assert.Equal(Common.GetLang("Can not load action"), Ui.Message("OK", () => ExecuteManager.Action.LoadActions()));
+				Ui.Do(() =>
 				{
-					ExecuteManager.Action.SaveActions();
-					Common.ActionsList.Clear();
-					ExecuteManager.Action.LoadActions();
+					Assert.Null(Find("embad"));
 					ExecuteManager.Action a = Find("emsaved");
 					Assert.Equal(new object[] { "/bin/true", start, start.AddHours(1), ActionStatus.Finished, ProcessWindowStyle.Minimized, "a \"b\"", true, ShutDownStyle.Restart, true, new DateTime(1, 1, 1, 2, 0, 30), 3 },
 						new object[] { a.fileName, a.startTime, a.endTime, a.status, a.startStyle, a.command, a.shutDown, a.sdAction, a.repeat, a.repeatTime, a.repeatDays });
-				}
-				finally
-				{
-					File.Delete(ActionFile("emsaved"));
-					Common.ActionsList.Clear();
-					Common.ActionsList.AddRange(kept);
-				}
-			});
+				});
+			}
+			finally
+			{
+				File.Delete(ActionFile("embad"));
+				File.Delete(ActionFile("emsaved"));
+				Ui.Do(() => { Common.ActionsList.Clear(); Common.ActionsList.AddRange(kept); });
+			}
 		}
 
 		[Fact]

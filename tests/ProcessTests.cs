@@ -188,7 +188,7 @@ namespace ExecuteManager.Tests
 		}
 
 		[Fact]
-		public void FileSearcherFindsAFileBelowAFolderOnly()
+		public void FileSearcherFindsAFileInAFolderAndBelowIt()
 		{
 			string root = Path.Combine(Path.GetTempPath(), "emsearchroot");
 			Directory.CreateDirectory(Path.Combine(root, "a", "b"));
@@ -203,7 +203,7 @@ namespace ExecuteManager.Tests
 			fs.directories.Add(Path.Combine(root, "missing"));
 			fs.Search();
 			Assert.True(finished);
-			Assert.Equal(new object[] { Path.Combine(root, "a", "b", "avgw.exe") }, found.ToArray());
+			Assert.Equal(new object[] { Path.Combine(root, "avgw.exe"), Path.Combine(root, "a", "b", "avgw.exe") }, found.ToArray());
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace ExecuteManager.Tests
 			Assert.False(saved.isFirstTime);
 			Assert.False(saved.saveActions);
 			Assert.True(saved.playSoundActionsStart);
-			Assert.Equal(Ui.Dir + "\\ExecuteManager hide", Registry.LocalMachine.OpenSubKey(Run).GetValue("ExecuteManager"));
+			Assert.Equal("\"" + Ui.Dir + "\\ExecuteManager\" hide", Registry.LocalMachine.OpenSubKey(Run).GetValue("ExecuteManager"));
 
 			Options(f => { Ui.Press(f, "Default options"); Ui.Find(f, "Action_Path").Text = actions; });
 			saved.LoadOptions();

@@ -23,8 +23,9 @@ namespace ExecuteManager.Tests
 			using (Target t = new Target("emwrite"))
 			{
 				Assert.True(Ui.Wait(() => Logged("process emwrite.exe started")));
-				t.Process.Kill();
-				Assert.True(Ui.Wait(() => Logged("process emwrite.exe terminated")));
+				// An end and a start between two polls leave the count of processes as it was.
+				using (Target next = Ui.Do(() => { t.Process.Kill(); t.Process.WaitForExit(); return new Target("emwrite2"); }))
+					Assert.True(Ui.Wait(() => Logged("process emwrite.exe terminated") && Logged("process emwrite2.exe started")));
 			}
 		}
 

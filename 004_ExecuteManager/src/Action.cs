@@ -468,8 +468,7 @@ namespace ExecuteManager
         {
             try
             {
-                // If the folder is missing, GetFiles throws and the outer catch creates an Actions
-                // folder under the current directory.
+                // If the folder is missing, GetFiles throws and the outer catch creates it.
                 string[] list = Directory.GetFiles(Common.appOptions.actionsPath, "*.xml");
 
                 foreach (string fileName in list)
@@ -514,9 +513,8 @@ namespace ExecuteManager
                                         tmpAction.fileName = textReader.Value;
                                         break;
                                     case "repeatDays":
-                                        // An unparsable number throws into the catch below.
-                                        // Settings read before that point are kept and the action
-                                        // is still added.
+                                        // An unparsable number throws into the catch below, and
+                                        // the action of this file is not added.
                                         tmpAction.repeatDays = Convert.ToInt32(textReader.Value);
                                         break;
                                     case "repeatTime":
@@ -564,6 +562,13 @@ namespace ExecuteManager
                                 }
                             }
                         }
+
+                        // A file missing the time or date settings leaves these strings null, and
+                        // ToDateTime then throws into the catch below; the other files still load.
+                        tmpAction.startTime = ToDateTime(time, dateStart);
+                        tmpAction.endTime = ToDateTime(timeEnd, dateEnd);
+
+                        Common.ActionsList.Add(new Action(tmpAction));
                     }
                     catch
                     {
@@ -573,21 +578,12 @@ namespace ExecuteManager
                     {
                         textReader.Close();
                     }
-                    
-
-                    // This runs after the catch, so a file missing the time or date settings
-                    // leaves these strings null, and ToDateTime then throws into the outer catch.
-                    // That ends loading of every remaining file and attempts CreateDirectory.
-                    tmpAction.startTime = ToDateTime(time, dateStart);
-                    tmpAction.endTime = ToDateTime(timeEnd, dateEnd);
-
-                    Common.ActionsList.Add(new Action(tmpAction));
                 }
 
             }
             catch
             {
-                Directory.CreateDirectory(Environment.CurrentDirectory + (@"\Actions"));
+                Directory.CreateDirectory(Common.appOptions.actionsPath);
             }
             
         }
@@ -602,15 +598,14 @@ namespace ExecuteManager
                 File.Delete(Common.appOptions.actionsPath + (@"\") + actionName + ".xml");
 
                 int i;
-                // No i-- after RemoveAt, so an entry right after a removed one is skipped; this is
-                // harmless only while names stay unique.
+                // i-- after RemoveAt examines the entry that moved into the removed one's place.
                 for (i = 0; i < Common.ActionsList.Count; i++)
                 {
                     Action act = (Action)Common.ActionsList[i];
                     if (act.actionName == actionName)
                     {
                         Common.ActionsList.RemoveAt(i);
-                        
+                        i--;
                     }
                 }
 
@@ -638,6 +633,7 @@ namespace ExecuteManager
                     if (run.runName == actionName)
                     {
                         Common.RunList.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -707,7 +703,7 @@ namespace ExecuteManager
                 if (act.actionName == actionName)
                 {
                     Common.ActionsList.RemoveAt(i);
-
+                    i--;
                 }
             }
 
@@ -718,6 +714,7 @@ namespace ExecuteManager
                 if (run.runName == actionName)
                 {
                     Common.RunList.RemoveAt(i);
+                    i--;
                 }
             }
         }

@@ -212,7 +212,7 @@ namespace ExecuteManager
 								"Execute Manager 2.1", MessageBoxButtons.YesNo, MessageBoxIcon.Question)
 				== DialogResult.Yes)
 			{
-				// RemoveAt shifts the next item into index i, and the loop then skips it.
+				// RemoveAt shifts the next item into index i, and i-- examines it.
 				for(int i = 0; i<Common.BlocateProcessList.Count; i++)
 				{		
 					BlocateProcess bp = (BlocateProcess)Common.BlocateProcessList[i];
@@ -220,6 +220,7 @@ namespace ExecuteManager
 					{
 						flag = true;
 						Common.BlocateProcessList.RemoveAt (i);
+						i--;
 					}
 				}
 			}

@@ -168,62 +168,68 @@ namespace ExecuteManager
 
 		/// <summary>
 		/// Reading Modules or PriorityClass of a process that has exited or is protected throws,
-		/// and only after File.Create, so a partial file may remain.
+		/// and only after File.Create, so a partial, closed file may remain.
 		/// </summary>
 		public static void SaveModules(string fileName, Process s)
 		{
 			ProcessModuleCollection modulesCollection = s.Modules;
 			FileStream fs = File.Create(fileName);
 			StreamWriter sw = new StreamWriter (fs, System.Text.Encoding.Unicode);
-			sw.WriteLine ("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01 Transitional//EN\">");
-			sw.WriteLine ("<html>");
-			sw.WriteLine ("<head>");
-			sw.WriteLine ("</head>");
-			sw.WriteLine ("<body bgColor=\"#7a96df\">");
-			sw.WriteLine ("<font face=\"Arial\">");
-			sw.WriteLine ("<P align=\"center\"><b>Created by Execute Manager 2.1 </b>");
-			sw.WriteLine ("<br>");
-			sw.WriteLine ("</P>");
-			sw.WriteLine ("<table border=\"0\">");
-			sw.WriteLine ("<tr>");
-			sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Process name:") + "</b></font></td>");
-			sw.WriteLine ("<td>" + s.ProcessName + "</td>");
-			sw.WriteLine ("</tr>");
-			sw.WriteLine ("<tr>");
-			sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Count of modules:") + "</b></font></td>");
-			sw.WriteLine ("<td>" + s.Modules.Count.ToString() + "</td>");
-			sw.WriteLine ("</tr>");
-			sw.WriteLine ("<tr>");
-			sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Priority class:") + "</b></font></td>");
-			sw.WriteLine ("<td>" + s.PriorityClass.ToString() + "</td>");
-			sw.WriteLine ("</tr>");
-			sw.WriteLine ("</table>");
-			sw.WriteLine ("<br />");
-
-			sw.WriteLine ("<table border=\"1\" cellpadding=\"1\">");
-			sw.WriteLine ("<tr bgcolor=\"#316ac5\">");
-			sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Module name:") + "</font></td>");
-			sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("File name:") + "</font></td>");
-			sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("File version:") + "</font></td>");
-			sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Language:")+ "</font></td>");
-			sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Legal copyright:") + "</font></td>");			
-			sw.WriteLine ("</tr>");
-			int k;	
-			for (k = 0; k < modulesCollection.Count; k++)
+			try
 			{
-				sw.WriteLine ("<tr bgcolor=\"#ffffe1\">");
-				sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].ModuleName + "</font></td>");
-				sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileName + "</font></td>");
-				sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.FileVersion + "</font></td>");
-				sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.Language + "</font></td>");
-				sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.LegalCopyright + "</font></td>");
+				sw.WriteLine ("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01 Transitional//EN\">");
+				sw.WriteLine ("<html>");
+				sw.WriteLine ("<head>");
+				sw.WriteLine ("</head>");
+				sw.WriteLine ("<body bgColor=\"#7a96df\">");
+				sw.WriteLine ("<font face=\"Arial\">");
+				sw.WriteLine ("<P align=\"center\"><b>Created by Execute Manager 2.1 </b>");
+				sw.WriteLine ("<br>");
+				sw.WriteLine ("</P>");
+				sw.WriteLine ("<table border=\"0\">");
+				sw.WriteLine ("<tr>");
+				sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Process name:") + "</b></font></td>");
+				sw.WriteLine ("<td>" + s.ProcessName + "</td>");
 				sw.WriteLine ("</tr>");
-			}				
-			sw.WriteLine ("</table>");
-			sw.WriteLine ("</font>");
-			sw.WriteLine ("</body>");
-			sw.WriteLine ("</html>");
-			sw.Close ();
+				sw.WriteLine ("<tr>");
+				sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Count of modules:") + "</b></font></td>");
+				sw.WriteLine ("<td>" + s.Modules.Count.ToString() + "</td>");
+				sw.WriteLine ("</tr>");
+				sw.WriteLine ("<tr>");
+				sw.WriteLine ("<td><font color=\"blue\"><b>" + GetLang("Priority class:") + "</b></font></td>");
+				sw.WriteLine ("<td>" + s.PriorityClass.ToString() + "</td>");
+				sw.WriteLine ("</tr>");
+				sw.WriteLine ("</table>");
+				sw.WriteLine ("<br />");
+
+				sw.WriteLine ("<table border=\"1\" cellpadding=\"1\">");
+				sw.WriteLine ("<tr bgcolor=\"#316ac5\">");
+				sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Module name:") + "</font></td>");
+				sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("File name:") + "</font></td>");
+				sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("File version:") + "</font></td>");
+				sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Language:")+ "</font></td>");
+				sw.WriteLine ("<td align=\"center\"><font color=\"LightCyan\" size=\"2\">" + GetLang("Legal copyright:") + "</font></td>");			
+				sw.WriteLine ("</tr>");
+				int k;	
+				for (k = 0; k < modulesCollection.Count; k++)
+				{
+					sw.WriteLine ("<tr bgcolor=\"#ffffe1\">");
+					sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].ModuleName + "</font></td>");
+					sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileName + "</font></td>");
+					sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.FileVersion + "</font></td>");
+					sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.Language + "</font></td>");
+					sw.WriteLine ("<td align=\"center\"><font size=\"2\">" + modulesCollection[k].FileVersionInfo.LegalCopyright + "</font></td>");
+					sw.WriteLine ("</tr>");
+				}				
+				sw.WriteLine ("</table>");
+				sw.WriteLine ("</font>");
+				sw.WriteLine ("</body>");
+				sw.WriteLine ("</html>");
+			}
+			finally
+			{
+				sw.Close ();
+			}
 		}
 		
 		/// <summary>
@@ -245,9 +251,8 @@ namespace ExecuteManager
 		}
 
 		/// <summary>
-		/// Uses shutdown.exe with a zero-second delay when it exists. Logout has no case there, so
-		/// with shutdown.exe present a Logout request starts shutdown.exe with no arguments. LogOff
-		/// runs only when the exe is absent.
+		/// Uses shutdown.exe when it exists, with a zero-second delay to shut down or restart;
+		/// LogOff runs only when the exe is absent.
 		/// </summary>
 		public static void ExitWindows (ShutDownStyle action)
 		{
@@ -264,6 +269,9 @@ namespace ExecuteManager
 						break;
 					case ShutDownStyle.Restart:
 						psi.Arguments = "-r -t 00";
+						break;
+					case ShutDownStyle.Logout:
+						psi.Arguments = "-l";
 						break;
 				}
 				shutDown.StartInfo = psi;

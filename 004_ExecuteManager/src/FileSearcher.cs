@@ -72,6 +72,7 @@ namespace ExecuteManager
 		{			
 			foreach(string scanDir in m_directories)
 			{
+				SearchFile(scanDir, m_filter);
 				ScanDir(scanDir, m_filter);
 			}
 			OnFinished(this);
@@ -95,8 +96,7 @@ namespace ExecuteManager
 
 					foreach(string d in dirs)
 					{
-						// Only subfolders are searched, never the top folder itself, so a match
-						// sitting directly in a listed directory is never reported.
+						// Run searches the listed folder itself; each subfolder is searched here.
 						SearchFile(d, file);
 						ScanDir(d, file);
 					}

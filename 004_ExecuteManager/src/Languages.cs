@@ -102,6 +102,7 @@ namespace ExecuteManager
 						}
 					}
 				}
+				xmlReader.Close();
 
 				// After looking for the attributes, we test if the language
 				// can work with the app

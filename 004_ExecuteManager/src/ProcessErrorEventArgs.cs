@@ -74,8 +74,7 @@ namespace ExecuteManager
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return 	m_time.GetHashCode()
-				^   m_exception.GetHashCode();
+			return 	m_time.GetHashCode();
 		}
 	}
 }

@@ -77,7 +77,7 @@ namespace ExecuteManager
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return m_process.GetHashCode()
+			return m_process.Id.GetHashCode()
 				^	m_time.GetHashCode();
 		}
 	}

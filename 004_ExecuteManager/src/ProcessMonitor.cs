@@ -167,31 +167,30 @@ namespace ExecuteManager
 			try
 			{
 				// Each tick compares this snapshot with the one kept from the previous tick,
-				// matching processes by Id. New processes are searched for only when the count
-				// grew, and ended ones only when it shrank.
+				// matching processes by Id, both ways whatever the counts: a start and an end
+				// within one tick leave the count as it was.
 				procs=GetProcesses();
 
 				// Recherche de nouveaux processus lancés
-				if (procs.Length > tempList.Count)
-					for (int i=0; i<(procs.Length); i++)
+				for (int i=0; i<(procs.Length); i++)
+				{
+					// On the first tick the kept list is empty, so processes already running
+					// are stored without being reported as started.
+					if (tempList.Count > 0)
 					{
-						// On the first tick the kept list is empty, so processes already running
-						// are stored without being reported as started.
-						if (tempList.Count > 0)
+						bool isNewProc = true;
+						foreach (Process p1 in tempList)
 						{
-							bool isNewProc = true;
-							foreach (Process p1 in tempList)
-							{
-								if (procs[i].Id == p1.Id)
-									isNewProc=false;
-							}
-							if (isNewProc)
-								ProcessStarted(this, procs[i], DateTime.Now);
+							if (procs[i].Id == p1.Id)
+								isNewProc=false;
 						}
+						if (isNewProc)
+							ProcessStarted(this, procs[i], DateTime.Now);
 					}
+				}
 
 				// Recherche de processus terminés
-				if (procs.Length < tempList.Count && tempList.Count > 0)
+				if (tempList.Count > 0)
 				{
 					foreach (Process p1 in tempList)
 					{
@@ -209,6 +208,8 @@ namespace ExecuteManager
 				}
 				
 				// Sauvegarde la liste des processus
+				foreach (Process p in tempList)
+					p.Dispose();
 				tempList.Clear();
 				// The snapshot is replaced only after both searches, because they read the
 				// previous one.

@@ -309,11 +309,12 @@ namespace ExecuteManager
 			}
 			this.Language.SelectedIndex = 0;
 			RegistryKey rk_l = Registry.LocalMachine;
-			RegistryKey rk2_l = rk_l.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run",true);
+			RegistryKey rk2_l = rk_l.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
 			if (rk2_l.GetValue("ExecuteManager") == null)
 				this.Start_With_Windows.Checked = false;
 			else
 				this.Start_With_Windows.Checked = true;
+			rk2_l.Close();
 		}
 
 		private void Deffault_Click(object sender, System.EventArgs e)
@@ -341,12 +342,13 @@ namespace ExecuteManager
 				RegistryKey rk2 = rk.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
 				if (Start_With_Windows.Checked == true)
 				{
-					rk2.SetValue("ExecuteManager", Application.StartupPath + "\\ExecuteManager hide");
+					rk2.SetValue("ExecuteManager", "\"" + Application.StartupPath + "\\ExecuteManager\" hide");
 				}
 				else
 				{
 					if (rk2.GetValue("ExecuteManager") != null) rk2.DeleteValue("ExecuteManager");
 				}
+				rk2.Close();
 				Common.appOptions.SaveOptions();
 				Common.appOptions.LoadOptions();
 

@@ -255,6 +255,7 @@ namespace ExecuteManager
 							this.ProcessName.Text = Common.GetLang("Can not load modules");
 						});
 					}
+					ThisProcess.Dispose();
 				}
 				Invoke((MethodInvoker)delegate { Status.Text = Modules.Items.Count + " " + Common.GetLang("modules found"); });
 			}
@@ -281,6 +282,7 @@ namespace ExecuteManager
 			foreach (Process ThisProcess in AllProcesses)
 			{
 				Common.SaveModules(SaveFileDialog.FileName, ThisProcess);
+				ThisProcess.Dispose();
 			}
 		}
 
