@@ -29,9 +29,15 @@ namespace ExecuteManager.Tests
 				Ui.Click("buttonStartupPrograms_Click");
 				for (int i = 0; i < keys.Length; i++)
 					Assert.Equal("/bin/true " + i + "|" + keys[i][0] + "|" + keys[i][1], Row("emkey" + i));
+
+				// A system without RunOnceEx lists the other keys.
+				Registry.LocalMachine.DeleteSubKeyTree(keys[2][1]);
+				Ui.Click("buttonStartupPrograms_Click");
+				Assert.Equal("/bin/true 4|HKCU|" + Run + "Once", Row("emkey4"));
 			}
 			finally
 			{
+				Registry.LocalMachine.CreateSubKey(keys[2][1]).Close();
 				for (int i = 0; i < keys.Length; i++)
 					(keys[i][0] == "HKLM" ? Registry.LocalMachine : Registry.CurrentUser).OpenSubKey(keys[i][1], true).DeleteValue("emkey" + i, false);
 			}
@@ -40,7 +46,8 @@ namespace ExecuteManager.Tests
 		[Fact]
 		public void StartupEntryIsWrittenRenamedAndRemoved()
 		{
-			RegistryKey runOnce = Registry.CurrentUser.OpenSubKey(Run + "Once", true);
+			// Opened afresh each time: under Mono a key that the program closes no longer sees later writes.
+			Func<string, object> runOnce = name => Registry.CurrentUser.OpenSubKey(Run + "Once").GetValue(name);
 			Ui.Click("buttonStartupPrograms_Click");
 			Ui.Dialog("StartupProgram", () => Ui.Click("buttonAddSU_Click"), f =>
 			{
@@ -54,7 +61,7 @@ namespace ExecuteManager.Tests
 				Ui.Press(f, "OK");
 				return 0;
 			});
-			Assert.Equal("/bin/true", runOnce.GetValue("emstart"));
+			Assert.Equal("/bin/true", runOnce("emstart"));
 			Assert.Equal("/bin/true|HKCU|" + Run + "Once", Row("emstart"));
 
 			Ui.Select("emstart");
@@ -64,12 +71,12 @@ namespace ExecuteManager.Tests
 				Ui.Press(f, "OK");
 				return 0;
 			});
-			Assert.Null(runOnce.GetValue("emstart"));
-			Assert.Equal("/bin/true", runOnce.GetValue("emrenamed"));
+			Assert.Null(runOnce("emstart"));
+			Assert.Equal("/bin/true", runOnce("emrenamed"));
 
 			Ui.Select("emrenamed");
 			Assert.Equal("Do you want remove emrenamed?", Ui.Message("Yes", () => Ui.Click("buttonRemoveSU_Click")));
-			Assert.Null(runOnce.GetValue("emrenamed"));
+			Assert.Null(runOnce("emrenamed"));
 			Assert.Null(Row("emrenamed"));
 		}
 

@@ -70,6 +70,12 @@ namespace ExecuteManager.Tests
 			string html = Path.Combine(Ui.Dir, "entries.htm");
 			Ui.Do(() => Common.WriterSave(html));
 			Assert.Contains("<td align=\"left\"><font size=\"3\">" + rows[2] + "</font></td>", File.ReadAllText(html));
+
+			// A cancelled save dialog writes no file.
+			string entries = Path.GetFullPath(Common.GetLang("Entries"));
+			File.Delete(entries);
+			Ui.Dialog("DialogForm", () => Ui.Click("buttonSaveWriter_Click"), f => { Ui.Press(f, "Cancel"); return 0; });
+			Assert.False(File.Exists(entries));
 		}
 
 		static BlocateProcess Entry(string name)

@@ -1430,9 +1430,8 @@ namespace ExecuteManager
 				string[] startups = null;
 				string startupPathLM = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run";
 				RegistryKey rkLM = Registry.LocalMachine;
-				// The key is opened for writing, so reading the list already needs rights to
-				// modify this part of HKLM.
-				RegistryKey rkRunLM = rkLM.OpenSubKey(startupPathLM, true);
+				// The keys are opened for reading only, so listing needs no rights to modify HKLM.
+				RegistryKey rkRunLM = rkLM.OpenSubKey(startupPathLM);
 				startups = rkRunLM.GetValueNames();
 											
 				this.mainStatusBar.Maximum = rkRunLM.ValueCount;
@@ -1445,6 +1444,7 @@ namespace ExecuteManager
 					this.mainListView.Items.Add(new ListViewItem(new string[] {startup, (string)rkRunLM.GetValue(startup), "HKLM", startupPathLM}, -1));
 					++this.mainStatusBar.Value;
 				}
+				rkRunLM.Close();
 				// The count is the running total of rows in the list, so after each key it shows
 				// all entries loaded so far.
 				StringBuilder statusBarLabelText = new StringBuilder(this.mainListView.Items.Count.ToString());
@@ -1454,7 +1454,7 @@ namespace ExecuteManager
 				this.mainStatusBar.Value = 0;
 
 				startupPathLM = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
-				rkRunLM = rkLM.OpenSubKey(startupPathLM, true);
+				rkRunLM = rkLM.OpenSubKey(startupPathLM);
 				startups = rkRunLM.GetValueNames();
 											
 				this.mainStatusBar.Maximum = rkRunLM.ValueCount;
@@ -1463,6 +1463,7 @@ namespace ExecuteManager
 					this.mainListView.Items.Add(new ListViewItem(new string[] {startup, (string)rkRunLM.GetValue(startup), "HKLM", startupPathLM}, -1));
 					++this.mainStatusBar.Value;
 				}
+				rkRunLM.Close();
 				statusBarLabelText = new StringBuilder(this.mainListView.Items.Count.ToString());
 				statusBarLabelText.Append(" ");
 				statusBarLabelText.Append(Common.GetLang("entries loaded"));
@@ -1470,15 +1471,18 @@ namespace ExecuteManager
 				this.mainStatusBar.Value = 0;
 
 				startupPathLM = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx";
-				rkRunLM = rkLM.OpenSubKey(startupPathLM, true);
-				startups = rkRunLM.GetValueNames();
+				rkRunLM = rkLM.OpenSubKey(startupPathLM);
+				// Not every system has a RunOnceEx key; with none, it adds no entries.
+				startups = rkRunLM == null ? new string[0] : rkRunLM.GetValueNames();
 											
-				this.mainStatusBar.Maximum = rkRunLM.ValueCount;
+				this.mainStatusBar.Maximum = startups.Length;
 				foreach(string startup in startups)
 				{
 					this.mainListView.Items.Add(new ListViewItem(new string[] {startup, (string)rkRunLM.GetValue(startup), "HKLM", startupPathLM}, -1));
 					++this.mainStatusBar.Value;
 				}
+				if(rkRunLM != null)
+					rkRunLM.Close();
 				statusBarLabelText = new StringBuilder(this.mainListView.Items.Count.ToString());
 				statusBarLabelText.Append(" ");
 				statusBarLabelText.Append(Common.GetLang("entries loaded"));
@@ -1501,6 +1505,7 @@ namespace ExecuteManager
 						this.mainListView.Items.Add(new ListViewItem(new string[] {startup, (string)rkRunCU.GetValue(startup), "HKCU", startupPathCU}, -1));
 						++this.mainStatusBar.Value;
 					}
+					rkRunCU.Close();
 					statusBarLabelText = new StringBuilder(this.mainListView.Items.Count.ToString());
 					statusBarLabelText.Append(" ");
 					statusBarLabelText.Append(Common.GetLang("entries loaded"));
@@ -1508,9 +1513,8 @@ namespace ExecuteManager
 					this.mainStatusBar.Value = 0;
 				}
 
-				// Both parts must hold. Version 5.0 and 6.0 read HKCU RunOnce, while any 4.x and
-				// any x.1 version skip it.
-				if(System.Environment.OSVersion.Version.Major != 4 && System.Environment.OSVersion.Version.Minor != 1)
+				// Every version but 4.x reads HKCU RunOnce.
+				if(System.Environment.OSVersion.Version.Major != 4)
 				{
 					string startupPathCU = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
 					RegistryKey rkRunCU = rkLM.OpenSubKey(startupPathCU, true);
@@ -1522,6 +1526,7 @@ namespace ExecuteManager
 						this.mainListView.Items.Add(new ListViewItem(new string[] {startup, (string)rkRunCU.GetValue(startup), "HKCU", startupPathCU}, -1));
 						++this.mainStatusBar.Value;
 					}
+					rkRunCU.Close();
 					statusBarLabelText = new StringBuilder(this.mainListView.Items.Count.ToString());
 					statusBarLabelText.Append(" ");
 					statusBarLabelText.Append(Common.GetLang("entries loaded"));
@@ -1826,10 +1831,10 @@ namespace ExecuteManager
 				}
 				else
 				{
-					// Both parts must hold: 5.1 and 5.2 turn visual styles on, while 6.0 does not
-					// (minor 0). EnableVisualStyles has to run before the first window is created,
-					// which is why it comes before new MainForm().
-					if(Environment.OSVersion.Version.Major >= 5 && Environment.OSVersion.Version.Minor >= 1)
+					// 5.1 and every later version turn visual styles on. EnableVisualStyles has to
+					// run before the first window is created, which is why it comes before new
+					// MainForm().
+					if(Environment.OSVersion.Version.Major > 5 || (Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor >= 1))
 					{
 						Application.EnableVisualStyles();
 					}
@@ -1869,7 +1874,7 @@ namespace ExecuteManager
 				}
 
 				if(isAutoStartup)						
-					rkRunLM.SetValue("ExecuteManager", Application.StartupPath + "\\ExecuteManager hide");
+					rkRunLM.SetValue("ExecuteManager", "\"" + Application.StartupPath + "\\ExecuteManager\" hide");
 				else
 				{
 					if(rkRunLM.GetValue("ExecuteManager") != null)
@@ -1973,22 +1978,31 @@ namespace ExecuteManager
 						if(blocatorProcess.PlaySong)
 						{
 							// The sound plays before the kill and even if the process has already
-							// exited. Both branches are otherwise the same.
+							// exited. Both branches are otherwise the same. A process that this
+							// account may not end, or that ends meanwhile, counts no hit.
 							BlocateProcess.PlaySound();
 							// terminate process
-							if(!bp.HasExited)
+							try
 							{
-								bp.Kill();
-								++blocatorProcess.HitCount;						
+								if(!bp.HasExited)
+								{
+									bp.Kill();
+									++blocatorProcess.HitCount;						
+								}
 							}
+							catch{}
 						}
 						else
 						{
-							if(!bp.HasExited)
+							try
 							{
-								bp.Kill();
-								++blocatorProcess.HitCount;						
+								if(!bp.HasExited)
+								{
+									bp.Kill();
+									++blocatorProcess.HitCount;						
+								}
 							}
+							catch{}
 						}
 					}
 				}
@@ -2041,6 +2055,7 @@ namespace ExecuteManager
 						UpdateListView();
 					}
 					Common.RunList.RemoveAt(i);
+					i--;
 				}
 			}
 
@@ -2068,6 +2083,7 @@ namespace ExecuteManager
 								a.status = ActionStatus.Finished;
 							}
 							Common.RunList.RemoveAt(i);
+							i--;
 							UpdateListView();
 							if(Common.appOptions.playSoundActionsFinish)
 								Action.PlaySound(false);
@@ -2279,9 +2295,9 @@ namespace ExecuteManager
 						rkLM = Registry.CurrentUser;
 					}
 					RegistryKey rkRunLM = rkLM.OpenSubKey(GetSelectedItemFou(), true);
-					// The value name comes from the first column. DeleteValue throws if the value
-					// is no longer present.
-					rkRunLM.DeleteValue(GetSelectedItem());
+					// The value name comes from the first column; one removed meanwhile is passed over.
+					rkRunLM.DeleteValue(GetSelectedItem(), false);
+					rkRunLM.Close();
 					UpdateListView();
 				}
 			}
@@ -2358,8 +2374,8 @@ namespace ExecuteManager
 		private void buttonSaveWriter_Click(object sender, System.EventArgs e)
 		{
 			this.saveFile.FileName = Common.GetLang("Entries");
-			this.saveFile.ShowDialog();
-			Common.WriterSave(this.saveFile.FileName);
+			if(this.saveFile.ShowDialog() == DialogResult.OK)
+				Common.WriterSave(this.saveFile.FileName);
 		}
 
 		private void buttonWriterActivator_Click(object sender, System.EventArgs e)
@@ -2395,6 +2411,7 @@ namespace ExecuteManager
 				{
 					case MainPanelSelected.ProcessManagerSelected : SelectProcessManagerPanel(); break;
 					case MainPanelSelected.ActionsManagerSelected : SelectActionsManagerPanel(); break;
+					case MainPanelSelected.StartupProgramsSelected : SelectStartupProgramsPanel(); break;
 					default : SelectProcessManagerPanel(); break;
 				}
 				Common.changeLang = false;
