@@ -121,9 +121,19 @@ namespace ExecuteManager.Tests
 			Assert.True(WaitFor(form, "1 updates found"), Status(form));
 			Assert.Equal(new[] { "New version of Execute Manager|2.2|512 Kb" }, Rows(form));
 
+			// A later check that finds a newer build alone installs it with a backup, which comes back
+			// when the download fails. Install, run on the form's thread, ends before Do returns.
+			Write("update/actualversions.txt", "2.1.0:120\n2.1.0:80\n2.1.1:40\n");
+			Ui.Do(() => Ui.Call(form, "CheckUpdates"));
+			Assert.Equal("Update of Design.dll|2.1.1|40 Kb", Rows(form)[0]);
+			Ui.Do(() => { Ui.Get<ListView>(form, "ListView").Items[0].Checked = true; Ui.Call(form, "Install"); });
+			Assert.True(File.Exists(Path.Combine(app, "Design.dll")));
+			Assert.True(WaitFor(form, "3 updates found"), Status(form));
+
 			// The mirror has no em_setup.msi: the failed download is marked, and nothing is started.
-			Ui.Do(() => { Ui.Get<ListView>(form, "ListView").Items[0].Checked = true; Ui.Call(form, "InstallSelected_Click", null, EventArgs.Empty); });
-			Assert.True(Ui.Wait(() => Ui.Get<Button>(form, "Cancel").Enabled && (Status(form).StartsWith("Downloading of") || Status(form).StartsWith("Update operation failed"))), Status(form));
+			Write("update/actualversions.txt", "2.2.0:900\n2.2.0:80\n2.2.0:40\n");
+			Ui.Do(() => Ui.Call(form, "CheckUpdates"));
+			Ui.Do(() => { Ui.Get<ListView>(form, "ListView").Items[0].Checked = true; Ui.Call(form, "Install"); });
 			Assert.Equal("Downloading of New version of Execute Manager copmlete", Status(form));
 			Ui.Do(() => form.Close());
 		}

@@ -339,6 +339,7 @@ namespace EMupdate
 				ListView.Items.Clear();
 				installs.Clear();
 			});
+			newVersion = false;
 			wc = new WebClient();
 			ArrayList versionText = new ArrayList();
 			ArrayList userLanguages = new ArrayList();
