@@ -63,6 +63,23 @@ namespace ExecuteManager.Tests
 			Assert.True(Ui.Wait(() => a.status == ActionStatus.Finished));
 			Assert.True(Ui.Wait(() => Process.GetProcessesByName("emact").Length == 0));
 			Assert.True(Ui.Do(() => Ui.Main.Visible));
+
+			// Where the system folder holds shutdown.exe, that program is asked to log off.
+			string shutdown = Environment.GetFolderPath(Environment.SpecialFolder.System) + "/shutdown.exe";
+			string record = Path.Combine(Ui.Dir, "shutdown.txt");
+			File.WriteAllText(shutdown, "#!/bin/sh\nprintf '%s' \"$*\" > " + record + ".new && mv " + record + ".new " + record + "\n");
+			Process.Start("chmod", "+x " + shutdown).WaitForExit();
+			try
+			{
+				Common.ExitWindows(ShutDownStyle.Logout);
+				Assert.True(Ui.Wait(() => File.Exists(record)));
+				Assert.Equal("-l", File.ReadAllText(record));
+			}
+			finally
+			{
+				File.Delete(shutdown);
+				File.Delete(record);
+			}
 		}
 
 		[Fact]
