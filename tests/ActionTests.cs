@@ -67,13 +67,11 @@ namespace ExecuteManager.Tests
 			// Where the system folder holds shutdown.exe, that program is asked to log off.
 			string shutdown = Environment.GetFolderPath(Environment.SpecialFolder.System) + "/shutdown.exe";
 			string record = Path.Combine(Ui.Dir, "shutdown.txt");
-			File.WriteAllText(shutdown, "#!/bin/sh\nprintf '%s' \"$*\" > " + record + ".new && mv " + record + ".new " + record + "\n");
-			Process.Start("chmod", "+x " + shutdown).WaitForExit();
+			Target.Recorder(shutdown, record);
 			try
 			{
 				Common.ExitWindows(ShutDownStyle.Logout);
-				Assert.True(Ui.Wait(() => File.Exists(record)));
-				Assert.Equal("-l", File.ReadAllText(record));
+				Assert.Equal("-l", Target.Recorded(record));
 			}
 			finally
 			{

@@ -145,9 +145,7 @@ namespace ExecuteManager.Tests
 		{
 			string record = Path.Combine(Ui.Dir, "avg.txt");
 			string avg = Path.Combine(Ui.Dir, "avgrecord.sh");
-			File.WriteAllText(avg, "#!/bin/sh\nprintf '%s' \"$*\" > " + record + "\n");
-			Process.Start("chmod", "+x " + avg).WaitForExit();
-			File.Delete(record);
+			Target.Recorder(avg, record);
 			string old = Common.appOptions.avg;
 			Common.appOptions.avg = avg;
 			try
@@ -157,10 +155,7 @@ namespace ExecuteManager.Tests
 					Explorer();
 					Ui.Select(t.Name);
 					Ui.Click("avg_Click");
-					for (int i = 0; i < 50 && !File.Exists(record); i++) System.Threading.Thread.Sleep(100);
-					System.Threading.Thread.Sleep(200);
-					string args = File.ReadAllText(record);
-					Assert.StartsWith("/SE " + t.Path + ";", args);
+					Assert.StartsWith("/SE " + t.Path + ";", Target.Recorded(record));
 				}
 			}
 			finally

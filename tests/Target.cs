@@ -52,6 +52,25 @@ namespace ExecuteManager.Tests
 			return null;
 		}
 
+		/// <summary>
+		/// Writes a program that records its arguments, apart by spaces, in the file record: whole,
+		/// since it moves them there once written.
+		/// </summary>
+		public static void Recorder(string program, string record)
+		{
+			File.Delete(record);
+			File.WriteAllText(program, "#!/bin/sh\nprintf '%s' \"$*\" > " + record + ".new && mv " + record + ".new " + record + "\n");
+			Process.Start("chmod", "+x " + program).WaitForExit();
+		}
+
+		/// <summary>Waits up to five seconds for what a Recorder recorded; null if nothing comes.</summary>
+		public static string Recorded(string record)
+		{
+			for (int i = 0; i < 50 && !File.Exists(record); i++)
+				Thread.Sleep(100);
+			return File.Exists(record) ? File.ReadAllText(record) : null;
+		}
+
 		public bool Ended(int ms = 10000)
 		{
 			return Process.WaitForExit(ms);
