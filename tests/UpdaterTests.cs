@@ -85,7 +85,7 @@ namespace ExecuteManager.Tests
 		{
 			for (int i = 0; i < 300; i++)
 			{
-				if (Status(f).StartsWith(status) && Ui.Do(() => Ui.Get<Button>(f, "Chceck").Enabled)) return true;
+				if (Status(f).StartsWith(status) && Ui.Do(() => Ui.Get<Button>(f, "Check").Enabled)) return true;
 				Thread.Sleep(100);
 			}
 			return false;

@@ -5,7 +5,7 @@ namespace ExecuteManager
 	using System.Collections;
 	
 	/// <summary>
-	/// Summary description for FileSearcherar.
+	/// Summary description for FileSearcher.
 	/// </summary>
 	public class FileSearcher : IDisposable
 	{

@@ -5,7 +5,7 @@ using System.Xml;
 namespace ExecuteManager
 {
 	/// <summary>
-	/// Summary description for InterfaceLangHash.
+	/// Summary description for Languages.
 	/// </summary>
 	public sealed class Languages : Hashtable
 	{

@@ -22,7 +22,7 @@ namespace ExecuteManager
 		private System.Windows.Forms.TextBox Action_Path;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.CheckBox Save_Action_WithExit;
-		private exButton Deffault;
+		private exButton Default;
 		private System.Windows.Forms.CheckBox ActionsStartSound;
 		private exButton SelectDirectory;
 		private System.Windows.Forms.FolderBrowserDialog ShowDirectory;
@@ -88,7 +88,7 @@ namespace ExecuteManager
 			this.label1 = new System.Windows.Forms.Label();
 			this.Action_Path = new System.Windows.Forms.TextBox();
 			this.ActionsFinishSound = new System.Windows.Forms.CheckBox();
-			this.Deffault = new exButton();
+			this.Default = new exButton();
 			this.ShowDirectory = new System.Windows.Forms.FolderBrowserDialog();
 			this.groupBox1.SuspendLayout();
 			this.groupBox2.SuspendLayout();
@@ -232,17 +232,17 @@ namespace ExecuteManager
 			this.ActionsFinishSound.TabIndex = 7;
 			this.ActionsFinishSound.Text = Common.GetLang("Play sound at action finish");
 			// 
-			// Deffault
+			// Default
 			// 
-			this.Deffault.BackColor = System.Drawing.SystemColors.HighlightText;
-			this.Deffault.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
-			this.Deffault.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
-			this.Deffault.Location = new System.Drawing.Point(8, 320);
-			this.Deffault.Name = "Deffault";
-			this.Deffault.Size = new System.Drawing.Size(112, 23);
-			this.Deffault.TabIndex = 6;
-			this.Deffault.Text = Common.GetLang("Default options");
-			this.Deffault.Click += new System.EventHandler(this.Deffault_Click);
+			this.Default.BackColor = System.Drawing.SystemColors.HighlightText;
+			this.Default.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
+			this.Default.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.Default.Location = new System.Drawing.Point(8, 320);
+			this.Default.Name = "Default";
+			this.Default.Size = new System.Drawing.Size(112, 23);
+			this.Default.TabIndex = 6;
+			this.Default.Text = Common.GetLang("Default options");
+			this.Default.Click += new System.EventHandler(this.Default_Click);
 			// 
 			// ShowDirectory
 			// 
@@ -255,7 +255,7 @@ namespace ExecuteManager
 			this.BackColor = System.Drawing.SystemColors.Control;
 			this.CancelButton = this.IDCANCEL;
 			this.ClientSize = new System.Drawing.Size(338, 352);
-			this.Controls.Add(this.Deffault);
+			this.Controls.Add(this.Default);
 			this.Controls.Add(this.groupBox2);
 			this.Controls.Add(this.groupBox1);
 			this.Controls.Add(this.IDOK);
@@ -317,7 +317,7 @@ namespace ExecuteManager
 			rk2_l.Close();
 		}
 
-		private void Deffault_Click(object sender, System.EventArgs e)
+		private void Default_Click(object sender, System.EventArgs e)
 		{
 			this.Action_Path.Text = Application.StartupPath;
 			this.Save_Action_WithExit.Checked = true;

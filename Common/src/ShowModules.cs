@@ -27,12 +27,12 @@ namespace ExecuteManager
 		private System.Windows.Forms.SaveFileDialog SaveFileDialog;
 		private System.Windows.Forms.Label Status;
 		private exButton Modules_Help;
-		private string processMame;
+		private string processName;
 		private System.ComponentModel.Container components = null;
 
 		public ShowModules(string process)
 		{
-			processMame = process;
+			processName = process;
 			//
 			// Required for Windows Form Designer support
 			//
@@ -233,7 +233,7 @@ namespace ExecuteManager
 			try
 			{
 				Invoke((MethodInvoker)delegate { this.Status.Text = Common.GetLang("Loading modules .."); });
-				Process[] AllProcesses = Process.GetProcessesByName(processMame);
+				Process[] AllProcesses = Process.GetProcessesByName(processName);
 				foreach (Process ThisProcess in AllProcesses)
 				{
 					try
@@ -278,7 +278,7 @@ namespace ExecuteManager
 
 		private void SaveFileDialog_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			Process[] AllProcesses = Process.GetProcessesByName(processMame);
+			Process[] AllProcesses = Process.GetProcessesByName(processName);
 			foreach (Process ThisProcess in AllProcesses)
 			{
 				Common.SaveModules(SaveFileDialog.FileName, ThisProcess);

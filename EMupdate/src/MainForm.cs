@@ -62,7 +62,7 @@ namespace EMupdate
 		private System.Windows.Forms.ColumnHeader columnHeader3;
 		private System.Windows.Forms.Button Cancel;
 		private System.Windows.Forms.Button InstallSelected;
-		private System.Windows.Forms.Button Chceck;
+		private System.Windows.Forms.Button Check;
 		private ArrayList installs;
 		private WebClient wc;
 		private System.Windows.Forms.Button Help;
@@ -123,7 +123,7 @@ namespace EMupdate
 			this.columnHeader3 = new System.Windows.Forms.ColumnHeader();
 			this.InstallSelected = new System.Windows.Forms.Button();
 			this.Cancel = new System.Windows.Forms.Button();
-			this.Chceck = new System.Windows.Forms.Button();
+			this.Check = new System.Windows.Forms.Button();
 			this.Help = new System.Windows.Forms.Button();
 			this.ProgressBar = new System.Windows.Forms.ProgressBar();
 			this.Timer = new System.Timers.Timer();
@@ -209,15 +209,15 @@ namespace EMupdate
 			this.Cancel.Text = "Close";
 			this.Cancel.Click += new System.EventHandler(this.Cancel_Click);
 			// 
-			// Chceck
+			// Check
 			// 
-			this.Chceck.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-			this.Chceck.Location = new System.Drawing.Point(8, 240);
-			this.Chceck.Name = "Chceck";
-			this.Chceck.Size = new System.Drawing.Size(120, 23);
-			this.Chceck.TabIndex = 6;
-			this.Chceck.Text = "Check for updates";
-			this.Chceck.Click += new System.EventHandler(this.Chceck_Click);
+			this.Check.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
+			this.Check.Location = new System.Drawing.Point(8, 240);
+			this.Check.Name = "Check";
+			this.Check.Size = new System.Drawing.Size(120, 23);
+			this.Check.TabIndex = 6;
+			this.Check.Text = "Check for updates";
+			this.Check.Click += new System.EventHandler(this.Check_Click);
 			// 
 			// Help
 			// 
@@ -248,7 +248,7 @@ namespace EMupdate
 			this.ClientSize = new System.Drawing.Size(426, 328);
 			this.Controls.Add(this.ProgressBar);
 			this.Controls.Add(this.Help);
-			this.Controls.Add(this.Chceck);
+			this.Controls.Add(this.Check);
 			this.Controls.Add(this.Cancel);
 			this.Controls.Add(this.InstallSelected);
 			this.Controls.Add(this.ListView);
@@ -308,7 +308,7 @@ namespace EMupdate
 			installs = new ArrayList();
 			CheckVersions();
 			installs.Clear();
-			Chceck_Click(sender,e);
+			Check_Click(sender,e);
 		}
 
 		private void CheckVersions()
@@ -333,7 +333,7 @@ namespace EMupdate
 		{
 			Invoke((MethodInvoker)delegate
 			{
-				Chceck.Enabled = false;
+				Check.Enabled = false;
 				canExit = false;
 				StatusBar.Text = "Checking for updates ..";
 				ListView.Items.Clear();
@@ -514,7 +514,7 @@ namespace EMupdate
 				Invoke((MethodInvoker)delegate
 				{
 					canExit = true;
-					Chceck.Enabled = true;
+					Check.Enabled = true;
 				});
 			}
 		}
@@ -523,7 +523,7 @@ namespace EMupdate
 		{
 			Invoke((MethodInvoker)delegate
 			{
-				InstallSelected.Enabled = Cancel.Enabled = Chceck.Enabled = false;
+				InstallSelected.Enabled = Cancel.Enabled = Check.Enabled = false;
 				canExit = false;
 			});
 			try
@@ -637,7 +637,7 @@ namespace EMupdate
 			{
 				installs.Clear();
 				Status("Update operation failed. Try select other Mirror.");
-				Invoke((MethodInvoker)delegate { Chceck.Enabled = true; });
+				Invoke((MethodInvoker)delegate { Check.Enabled = true; });
 			}
 			finally
 			{
@@ -654,7 +654,7 @@ namespace EMupdate
 			Close();
 		}
 
-		private void Chceck_Click(object sender, System.EventArgs e)
+		private void Check_Click(object sender, System.EventArgs e)
 		{
 			Thread thr = new Thread(new ThreadStart(CheckUpdates));
 			thr.Start();

@@ -1392,9 +1392,9 @@ namespace ExecuteManager
 					case ProcessManagerSelected.ProcessBlocatorSelected :
 						this.mainStatusBarLabel.Text = Common.GetLang("Loading entries ..");
 						this.mainStatusBar.Maximum = Common.BlocateProcessList.Count;
-						foreach(BlocateProcess blocateProces in Common.BlocateProcessList)
+						foreach(BlocateProcess blocateProcess in Common.BlocateProcessList)
 						{
-							this.mainListView.Items.Add(new ListViewItem(new string[] {blocateProces.ProcessName, TranslateYesNo(blocateProces.IsActive), blocateProces.HitCount.ToString(), TranslateYesNo(blocateProces.PlaySong)}, 0));
+							this.mainListView.Items.Add(new ListViewItem(new string[] {blocateProcess.ProcessName, TranslateYesNo(blocateProcess.IsActive), blocateProcess.HitCount.ToString(), TranslateYesNo(blocateProcess.PlaySong)}, 0));
 							++this.mainStatusBar.Value;
 							GC.Collect(0);
 						}
@@ -1968,11 +1968,11 @@ namespace ExecuteManager
 			Process[] applicationsRunning = Process.GetProcesses();
 			foreach(BlocateProcess blocatorProcess in Common.BlocateProcessList)
 			{
-				foreach (Process bp in applicationsRunning)
+				foreach (Process process in applicationsRunning)
 				{
 					// A process that ended since GetProcesses has no name to read any more.
 					string name = null;
-					try { name = bp.ProcessName; } catch { }
+					try { name = process.ProcessName; } catch { }
 					if(name == blocatorProcess.ProcessName && blocatorProcess.IsActive)
 					{
 						if(blocatorProcess.PlaySong)
@@ -1984,9 +1984,9 @@ namespace ExecuteManager
 							// terminate process
 							try
 							{
-								if(!bp.HasExited)
+								if(!process.HasExited)
 								{
-									bp.Kill();
+									process.Kill();
 									++blocatorProcess.HitCount;						
 								}
 							}
@@ -1996,9 +1996,9 @@ namespace ExecuteManager
 						{
 							try
 							{
-								if(!bp.HasExited)
+								if(!process.HasExited)
 								{
-									bp.Kill();
+									process.Kill();
 									++blocatorProcess.HitCount;						
 								}
 							}
@@ -2993,9 +2993,9 @@ namespace ExecuteManager
 				// Names act as keys. A process already present in the blocate list is not added a
 				// second time.
 				bool canAdd = true;
-				foreach (BlocateProcess blocateProces in Common.BlocateProcessList)
+				foreach (BlocateProcess blocateProcess in Common.BlocateProcessList)
 				{
-					if(blocateProces.ProcessName == GetSelectedItem())
+					if(blocateProcess.ProcessName == GetSelectedItem())
 					{
 						canAdd = false;
 					}
@@ -3049,8 +3049,8 @@ namespace ExecuteManager
 								// Arguments look like ` /SE "x.exe";"y.dll";`, with each path
 								// quoted and followed by a semicolon.
 								string arg = " /SE ";
-								foreach(string omc in am)
-									arg += ("\"" + omc + "\";");
+								foreach(string modulePath in am)
+									arg += ("\"" + modulePath + "\";");
 
 								Process p = new Process();
 								p.StartInfo = new ProcessStartInfo(Common.appOptions.avg, arg);
