@@ -294,8 +294,7 @@ namespace ExecuteManager
             // Both ':' and '.' count as separators, so "14:05:00" and "14.05.00" parse alike.
             // Split with a limit of 3 leaves any further separators inside the last part, and
             // Convert.ToInt32 then throws on it.
-            string separators = ":.";
-            char[] sepChars = separators.ToCharArray();
+            char[] sepChars = ":.".ToCharArray();
             string[] time = pTime.Split(sepChars,3);
             string[] date = pDate.Split(sepChars,3);
             // The date is read day first: "7.3.2024" gives year 2024, month 3, day 7, which
@@ -311,8 +310,7 @@ namespace ExecuteManager
         /// <param name="pTime">Time in international system: HH.mm.ss or HH:mm:ss</param>
         public static DateTime ToDateTime(string pTime)
         {
-            string separators = ":.";
-            char[] sepChars = separators.ToCharArray();
+            char[] sepChars = ":.".ToCharArray();
             string[] time = pTime.Split(sepChars,3);            
             // Only the time of day matters here, so the date is fixed at 1 January of year 1;
             // "9:30:00" gives 01.01.0001 09:30:00.
@@ -548,9 +546,9 @@ namespace ExecuteManager
                                     case "status":
 
                                         // Set ActionStatus                                        
-                                        if (textReader.Value == "Run") tmpAction.status = (ActionStatus.Run);
-                                        else if (textReader.Value == "Finished") tmpAction.status = (ActionStatus.Finished);
-                                        else tmpAction.status = (ActionStatus.Wait);
+                                        if (textReader.Value == "Run") tmpAction.status = ActionStatus.Run;
+                                        else if (textReader.Value == "Finished") tmpAction.status = ActionStatus.Finished;
+                                        else tmpAction.status = ActionStatus.Wait;
                                         
                                         break;
                                     case "timeEnd":

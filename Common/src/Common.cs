@@ -257,8 +257,7 @@ namespace ExecuteManager
 		public static void ExitWindows (ShutDownStyle action)
 		{
 			string windowsPath = Environment.GetFolderPath (System.Environment.SpecialFolder.System);
-			bool flagShutDonw = File.Exists(windowsPath + "\\shutdown.exe");
-			if (flagShutDonw)
+			if (File.Exists(windowsPath + "\\shutdown.exe"))
 			{
 				ProcessStartInfo psi = new ProcessStartInfo(windowsPath + "\\shutdown.exe");
 				Process shutDown = new Process();

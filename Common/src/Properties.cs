@@ -98,7 +98,7 @@ namespace ExecuteManager
 			// 
 			this.IDCANCEL.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.IDCANCEL.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
-			this.IDCANCEL.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.IDCANCEL.ForeColor = Common.fontColor;
 			this.IDCANCEL.Location = new System.Drawing.Point(256, 320);
 			this.IDCANCEL.Name = "IDCANCEL";
 			this.IDCANCEL.TabIndex = 1;
@@ -108,7 +108,7 @@ namespace ExecuteManager
 			// IDOK
 			// 
 			this.IDOK.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
-			this.IDOK.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.IDOK.ForeColor = Common.fontColor;
 			this.IDOK.Location = new System.Drawing.Point(176, 320);
 			this.IDOK.Name = "IDOK";
 			this.IDOK.TabIndex = 2;
@@ -120,7 +120,7 @@ namespace ExecuteManager
 			this.groupBox1.Controls.Add(this.Language);
 			this.groupBox1.Controls.Add(this.label2);
 			this.groupBox1.Controls.Add(this.Start_With_Windows);
-			this.groupBox1.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.groupBox1.ForeColor = Common.fontColor;
 			this.groupBox1.Location = new System.Drawing.Point(8, 8);
 			this.groupBox1.Name = "groupBox1";
 			this.groupBox1.Size = new System.Drawing.Size(320, 96);
@@ -162,7 +162,7 @@ namespace ExecuteManager
 			this.groupBox2.Controls.Add(this.label1);
 			this.groupBox2.Controls.Add(this.Action_Path);
 			this.groupBox2.Controls.Add(this.ActionsFinishSound);
-			this.groupBox2.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.groupBox2.ForeColor = Common.fontColor;
 			this.groupBox2.Location = new System.Drawing.Point(8, 112);
 			this.groupBox2.Name = "groupBox2";
 			this.groupBox2.Size = new System.Drawing.Size(320, 176);
@@ -236,7 +236,7 @@ namespace ExecuteManager
 			// 
 			this.Default.BackColor = System.Drawing.SystemColors.HighlightText;
 			this.Default.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
-			this.Default.ForeColor = System.Drawing.Color.FromArgb(47, 51, 151);
+			this.Default.ForeColor = Common.fontColor;
 			this.Default.Location = new System.Drawing.Point(8, 320);
 			this.Default.Name = "Default";
 			this.Default.Size = new System.Drawing.Size(112, 23);

@@ -25,7 +25,7 @@ namespace ExecuteManager
         }
     }
 
-    public sealed partial class exButton: Button
+    public sealed class exButton: Button
     {
         bool underMouse;
 

@@ -708,7 +708,7 @@ namespace EMupdate
 		private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{			
 			f.Refresh();
-			int length = (int)Math.Min(f.Length,(long)ProgressBar.Maximum);
+			int length = (int)Math.Min(f.Length,ProgressBar.Maximum);
 			if(ProgressBar.Value < length)
 			{
 				ProgressBar.Value = length;
